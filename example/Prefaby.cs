@@ -1,0 +1,9 @@
+namespace Przyklad
+{
+	static class Prefaby
+	{
+		public static void Zarejestruj()
+		{
+		}
+	}
+}

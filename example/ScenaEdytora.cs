@@ -1,0 +1,9 @@
+namespace Przyklad
+{
+	static class ScenaEdytora
+	{
+		public static void Zbuduj()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Przyklad
+{
+	static class ScenaGry
+	{
+		public static void Zbuduj()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Przyklad
+{
+	static class ScenaMenu
+	{
+		public static void Zbuduj()
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Pokretlo : MonoBehaviour
+{
+	public float czasTrwania;
+	public int zasieg;
+
+	public void Aktywacja()
+	{
+	}
+}

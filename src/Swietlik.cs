@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Swietlik : MonoBehaviour
+{
+	public Transform obiekt;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Woda : MonoBehaviour
+{
+	public bool start;
+}

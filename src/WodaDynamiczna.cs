@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WodaDynamiczna : MonoBehaviour
+{
+	public bool prawo;
+}

@@ -1,0 +1,265 @@
+// A plain stand-in for Unity's engine: objects, instantiation with serialized-field copies, and destruction.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+
+	public class Object
+	{
+		static int licznik;
+		internal readonly int id = ++licznik;
+		internal bool zniszczony;
+		string nazwa = "";
+		public virtual string name { get => nazwa; set => nazwa = value; }
+		public int GetInstanceID() => id;
+		internal virtual bool Zyje => !zniszczony;
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool pa = ReferenceEquals(a, null) || !a.Zyje, pb = ReferenceEquals(b, null) || !b.Zyje;
+			if (pa || pb) return pa && pb;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && o.Zyje;
+		public override bool Equals(object o) => o is Object u ? this == u : o == null && !Zyje;
+		public override int GetHashCode() => id;
+		public override string ToString() => name;
+
+		public static Object Instantiate(Object original) => Klonowanie.Klonuj(original, null, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Klonowanie.Klonuj(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+			(T)Klonowanie.Klonuj(original, position, rotation);
+
+		/// <summary>Takes effect at the end of the frame, or after the delay.</summary>
+		public static void Destroy(Object obj, float t = 0)
+		{
+			if (!obj) return;
+			Petla.DoZniszczenia(obj, t);
+		}
+
+		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var znalezione = Scena.Obiekty.Where(g => g && g.activeInHierarchy)
+				.SelectMany(g => g.komponenty).Where(c => c && type.IsInstanceOfType(c)).ToList();
+			Array tablica = Array.CreateInstance(type, znalezione.Count);
+			for (int i = 0; i < znalezione.Count; i++) tablica.SetValue(znalezione[i], i);
+			return (Object[])tablica;
+		}
+	}
+
+	/// <summary>Clones a hierarchy as Unity does: serialized fields copied, inner references pointed at the clones.</summary>
+	static class Klonowanie
+	{
+		internal static Object Klonuj(Object original, Vector3? pozycja, Quaternion? obrot)
+		{
+			GameObject zrodlo = original is Component k ? k.gameObject : (GameObject)original;
+			var mapa = new Dictionary<Object, Object>();
+			GameObject kopia = KopiujDrzewo(zrodlo, null, mapa);
+			kopia.name = zrodlo.name + "(Clone)";
+			if (pozycja.HasValue) kopia.transform.position = pozycja.Value;
+			if (obrot.HasValue) kopia.transform.rotation = obrot.Value;
+			foreach (var para in mapa)
+				if (para.Key is Component c && !(c is Transform))
+					KopiujPola(c, (Component)para.Value, mapa);
+			foreach (var g in kopia.transform.Drzewo()) g.gameObject.Uruchom();
+			return original is Component ? mapa[original] : kopia;
+		}
+
+		static GameObject KopiujDrzewo(GameObject zrodlo, Transform rodzic, Dictionary<Object, Object> mapa)
+		{
+			var g = new GameObject(zrodlo.name, false);
+			g.tag = zrodlo.tag;
+			g.layer = zrodlo.layer;
+			g.aktywny = zrodlo.aktywny;
+			mapa[zrodlo] = g;
+			mapa[zrodlo.transform] = g.transform;
+			Transform t = g.transform, z = zrodlo.transform;
+			t.rodzic = rodzic;
+			rodzic?.dzieci.Add(t);
+			t.localPosition = z.localPosition;
+			t.localRotation = z.localRotation;
+			t.localScale = z.localScale;
+			foreach (Component c in zrodlo.komponenty)
+				if (!(c is Transform) && c)
+				{
+					var nowy = (Component)Activator.CreateInstance(c.GetType(), true);
+					g.Dolacz(nowy);
+					mapa[c] = nowy;
+				}
+			foreach (Transform d in z.dzieci)
+				if (d) KopiujDrzewo(d.gameObject, t, mapa);
+			return g;
+		}
+
+		static void KopiujPola(Component z, Component d, Dictionary<Object, Object> mapa)
+		{
+			for (Type t = z.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!Serializowalny(f.FieldType)) continue;
+					f.SetValue(d, Mapuj(f.GetValue(z), mapa));
+				}
+		}
+
+		static bool Serializowalny(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializowalny(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializowalny(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Namespace == "UnityEngine" && t.IsValueType;
+		}
+
+		static object Mapuj(object v, Dictionary<Object, Object> mapa)
+		{
+			if (v is Object o) return mapa.TryGetValue(o, out var n) ? n : o;
+			if (v is Array a)
+			{
+				var kopia = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) kopia.SetValue(Mapuj(a.GetValue(i), mapa), i);
+				return kopia;
+			}
+			if (v is IList l)
+			{
+				var kopia = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object e in l) kopia.Add(Mapuj(e, mapa));
+				return kopia;
+			}
+			return v;
+		}
+	}
+
+	public class GameObject : Object
+	{
+		internal readonly List<Component> komponenty = new List<Component>();
+		internal bool aktywny = true;
+		/// <summary>False for prefabs: objects kept outside every scene, whose scripts never run.</summary>
+		internal bool wScenie;
+		string znacznik = "Untagged";
+		public int layer;
+		public Transform transform { get; }
+		public GameObject gameObject => this;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, true) { }
+		internal GameObject(string name, bool uruchom)
+		{
+			this.name = name;
+			wScenie = !Resources.tworzeniePrefabow;
+			transform = new Transform();
+			Dolacz(transform);
+			Scena.Obiekty.Add(this);
+		}
+
+		public string tag
+		{
+			get => znacznik;
+			set { if (value != "Untagged" && !Scena.Znaczniki.Contains(value)) Scena.Znaczniki.Add(value); znacznik = value; }
+		}
+		public bool activeSelf => aktywny;
+		public bool activeInHierarchy => aktywny && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		internal bool Dziala => wScenie && Zyje && activeInHierarchy;
+
+		internal void Dolacz(Component c)
+		{
+			c.gameObject = this;
+			komponenty.Add(c);
+		}
+
+		public void SetActive(bool value)
+		{
+			if (aktywny == value) return;
+			var poprzednio = transform.Drzewo().Where(t => t.gameObject.Dziala).Select(t => t.gameObject).ToList();
+			aktywny = value;
+			if (value)
+				foreach (Transform t in transform.Drzewo()) t.gameObject.Uruchom();
+			else
+				foreach (GameObject g in poprzednio) g.Wylacz();
+		}
+
+		/// <summary>Awake and OnEnable for the scripts of an object that now runs; Start is queued.</summary>
+		internal void Uruchom()
+		{
+			if (!Dziala) return;
+			foreach (var m in komponenty.OfType<MonoBehaviour>().ToList()) m.Wlacz();
+		}
+
+		internal void Wylacz()
+		{
+			foreach (var m in komponenty.OfType<MonoBehaviour>().ToList()) m.Wylacz();
+		}
+
+		public Component AddComponent(Type type)
+		{
+			var c = (Component)Activator.CreateInstance(type, true);
+			Dolacz(c);
+			if (c is MonoBehaviour m && Dziala) m.Wlacz();
+			return c;
+		}
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+		public Component GetComponent(Type type) => komponenty.FirstOrDefault(c => !c.zniszczony && type.IsInstanceOfType(c));
+		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+		public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type).FirstOrDefault();
+		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
+		public Component[] GetComponentsInChildren(Type type) =>
+			transform.Drzewo().Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.komponenty)
+				.Where(c => !c.zniszczony && type.IsInstanceOfType(c)).ToArray();
+		public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren(typeof(T)).Cast<T>().ToArray();
+		public T[] GetComponents<T>() where T : Component => komponenty.Where(c => !c.zniszczony).OfType<T>().ToArray();
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				Component c = t.gameObject.GetComponent(type);
+				if (c) return c;
+			}
+			return null;
+		}
+
+		/// <summary>Calls the named method on each script of the object; with no receiver it logs an error, as Unity does.</summary>
+		public void SendMessage(string methodName, object value = null)
+		{
+			bool odebrano = false;
+			foreach (var m in komponenty.OfType<MonoBehaviour>().ToList())
+				if (m && m.Wywolaj(methodName, value)) odebrano = true;
+			if (!odebrano) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+		public static GameObject[] FindGameObjectsWithTag(string tag) =>
+			Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy && g.tag == tag).ToArray();
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform => gameObject.transform;
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
+		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		internal override bool Zyje => !zniszczony && gameObject != null && !gameObject.zniszczony;
+		public Component GetComponent(Type type) => gameObject.GetComponent(type);
+		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
+		public Component GetComponentInChildren(Type type) => gameObject.GetComponentInChildren(type);
+		public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
+		public Component[] GetComponentsInChildren(Type type) => gameObject.GetComponentsInChildren(type);
+		public T[] GetComponentsInChildren<T>() where T : Component => gameObject.GetComponentsInChildren<T>();
+		public Component GetComponentInParent(Type type) => gameObject.GetComponentInParent(type);
+		public T[] GetComponents<T>() where T : Component => gameObject.GetComponents<T>();
+		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
+	}
+
+	public class Behaviour : Component
+	{
+		public bool enabled = true;
+	}
+}
