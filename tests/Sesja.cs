@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Przyklad;
+using UnityEngine;
+
+namespace Testy
+{
+	/// <summary>One start of the example host in a fresh save folder, driven by its commands, as a user would.</summary>
+	public sealed class Sesja : IDisposable
+	{
+		public readonly string Folder;
+		readonly StringWriter wyjscie = new StringWriter();
+
+		public Sesja(bool urzadzenie = false, string folder = null, Action<string> przygotuj = null)
+		{
+			Folder = folder ?? Path.Combine(Path.GetTempPath(), "gra-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Folder);
+			przygotuj?.Invoke(Folder);
+			// A new process has fresh static fields: the scripts' are set back to their first values.
+			foreach (Type t in typeof(MenuGlowne).Assembly.GetTypes())
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				t.TypeInitializer?.Invoke(null, null);
+			}
+			Gospodarz.Wyjscie = wyjscie;
+			Gospodarz.Start(Folder, urzadzenie);
+		}
+
+		/// <summary>Runs the commands and returns what the host printed meanwhile.</summary>
+		public string Wykonaj(params string[] polecenia)
+		{
+			int od = wyjscie.GetStringBuilder().Length;
+			foreach (string p in polecenia) Gospodarz.Polecenie(p);
+			return wyjscie.ToString().Substring(od);
+		}
+
+		public Transform Znajdz(string sciezka) => Gospodarz.Znajdz(sciezka);
+		public string Plik(string nazwa) => File.ReadAllText(Path.Combine(Folder, nazwa));
+
+		public void Dispose()
+		{
+			Directory.SetCurrentDirectory(Path.GetTempPath());
+			try { Directory.Delete(Folder, true); } catch (IOException) { }
+		}
+	}
+}
