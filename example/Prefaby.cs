@@ -28,7 +28,7 @@ namespace Przyklad
 					Budowa.Wyglad("Cel", g.transform, Color.white, 2, 0.1f);
 					return g;
 				});
-				Resources.Register(obiekty, () => Kawalek("Platforma", 8, 1, 1, null, typeof(Dynamiczny)));
+				Resources.Register(obiekty, () => Kawalek("Platforma", 8, 1, 1, "Platforma", typeof(Dynamiczny)));
 				Resources.Register(obiekty, () => Kawalek("Pokretlo", 8, 0.6f, 1, "Pokretlo", typeof(Pokretlo)));
 				Resources.Register(obiekty, () =>
 				{

@@ -512,10 +512,10 @@ public class MenuGlowne:MonoBehaviour{
 	}
 
 	public void EdycjaMapa(){
-		if(!File.Exists(lokalizacja+numerPliku+".txt"))
+		if(!File.Exists(lokalizacja+idPliku+"-"+numerPliku+".txt"))
 			NoweOkno(transform.GetChild(0).Find("SwiatEdytor").gameObject);
 		else{
-			StreamReader plik=File.OpenText(lokalizacja+numerPliku+".txt");
+			StreamReader plik=File.OpenText(lokalizacja+idPliku+"-"+numerPliku+".txt");
 			int ilosc=plik.ReadToEnd().Split('\n')[0].Split(';').Length;
 			plik.Close();
 			if(ilosc<8)

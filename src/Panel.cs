@@ -745,7 +745,7 @@ public class Panel : MonoBehaviour {
 				if(refObiekt.name.Contains("PustePole")){
 					// Empty-field crates of variants 5 and 6 are not counted toward the crate
 					// total.
-					if (!refObiekt.name.Contains ("5") && !refObiekt.name.Contains ("6")) iloscBeczki[1]++;
+					if (!refObiekt.name.Contains (";5;") && !refObiekt.name.Contains (";6;")) iloscBeczki[1]++;
 				}else iloscBeczki[1]++;
 			}
 			

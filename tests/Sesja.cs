@@ -12,6 +12,9 @@ namespace Testy
 	{
 		public readonly string Folder;
 		readonly StringWriter wyjscie = new StringWriter();
+		static readonly (FieldInfo, object)[] pierwsze = typeof(MenuGlowne).Assembly.GetTypes()
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToArray();
 
 		public Sesja(bool urzadzenie = false, string folder = null, Action<string> przygotuj = null)
 		{
@@ -19,12 +22,7 @@ namespace Testy
 			Directory.CreateDirectory(Folder);
 			przygotuj?.Invoke(Folder);
 			// A new process has fresh static fields: the scripts' are set back to their first values.
-			foreach (Type t in typeof(MenuGlowne).Assembly.GetTypes())
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				t.TypeInitializer?.Invoke(null, null);
-			}
+			foreach (var (f, v) in pierwsze) f.SetValue(null, v is Array a ? a.Clone() : v);
 			Gospodarz.Wyjscie = wyjscie;
 			Gospodarz.Start(Folder, urzadzenie);
 		}

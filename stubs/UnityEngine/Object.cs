@@ -48,7 +48,7 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var znalezione = Scena.Obiekty.Where(g => g && g.activeInHierarchy)
+			var znalezione = Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy)
 				.SelectMany(g => g.komponenty).Where(c => c && type.IsInstanceOfType(c)).ToList();
 			Array tablica = Array.CreateInstance(type, znalezione.Count);
 			for (int i = 0; i < znalezione.Count; i++) tablica.SetValue(znalezione[i], i);
@@ -212,8 +212,10 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type).FirstOrDefault();
 		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
 		public Component[] GetComponentsInChildren(Type type) =>
-			transform.Drzewo().Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.komponenty)
+			transform.Drzewo().Where(AktywnyPod).SelectMany(t => t.gameObject.komponenty)
 				.Where(c => !c.zniszczony && type.IsInstanceOfType(c)).ToArray();
+		/// <summary>Active below this object; its own state does not count (MenuGlowne.Komunikat reads the Text of its hidden window).</summary>
+		bool AktywnyPod(Transform t) => t == transform || t.gameObject.aktywny && AktywnyPod(t.parent);
 		public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren(typeof(T)).Cast<T>().ToArray();
 		public T[] GetComponents<T>() where T : Component => komponenty.Where(c => !c.zniszczony).OfType<T>().ToArray();
 		public Component GetComponentInParent(Type type)

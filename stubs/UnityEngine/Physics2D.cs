@@ -140,7 +140,9 @@ namespace UnityEngine
 				var wlasne = cialo.GetComponentsInChildren<Collider2D>().Where(c => !c.isTrigger && c.Liczy).ToList();
 				var inne = wszystkie.Where(c => !c.isTrigger && c.transform.GetComponentInParent(typeof(Rigidbody2D)) != cialo).ToList();
 				Przesun(cialo, wlasne, inne, new Vector2(cialo.velocity.x * dt, 0), 0);
-				Przesun(cialo, wlasne, inne, new Vector2(0, cialo.velocity.y * dt), 1);
+				// Resting on something, friction (the default material's 0.4) slows the sliding: a pushed crate stops.
+				if (Przesun(cialo, wlasne, inne, new Vector2(0, cialo.velocity.y * dt), 1))
+					cialo.velocity.x = Math.Sign(cialo.velocity.x) * Math.Max(0, Math.Abs(cialo.velocity.x) - 0.4f * Math.Abs(gravity.y * cialo.gravityScale) * dt);
 			}
 			var nowe = new HashSet<(int, int)>();
 			var zdarzenia = new List<(Collider2D, Collider2D)>();
@@ -178,9 +180,10 @@ namespace UnityEngine
 				if (m && m.wlaczony) m.Wywolaj(wiadomosc, arg);
 		}
 
-		/// <summary>Moves the body along one axis and pushes it back out of whatever solid box it entered.</summary>
-		static void Przesun(Rigidbody2D cialo, List<Collider2D> wlasne, List<Collider2D> inne, Vector2 ruch, int os)
+		/// <summary>Moves the body along one axis and pushes it back out of whatever solid box it entered; true when pushed up, resting on one.</summary>
+		static bool Przesun(Rigidbody2D cialo, List<Collider2D> wlasne, List<Collider2D> inne, Vector2 ruch, int os)
 		{
+			bool podparte = false;
 			cialo.position += ruch;
 			foreach (var w in wlasne)
 				foreach (var c in inne)
@@ -200,7 +203,9 @@ namespace UnityEngine
 					if (znak == 0) znak = 1;
 					cialo.position += o == 0 ? new Vector2(znak * nx, 0) : new Vector2(0, znak * ny);
 					if (o == 0) cialo.velocity.x = 0; else if (cialo.velocity.y * znak < 0) cialo.velocity.y = 0;
+					if (o == 1 && znak > 0) podparte = true;
 				}
+			return podparte;
 		}
 	}
 }
