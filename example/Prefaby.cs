@@ -52,7 +52,13 @@ namespace Przyklad
 					return g;
 				});
 				string wrogowie = swiat + "/Wrogowie";
-				Resources.Register(wrogowie, () => Wrog("Jez", 0.04f, "Chod"));
+				Resources.Register(wrogowie, () =>
+				{
+					// Its spines hurt a player who jumps on it.
+					GameObject g = Wrog("Jez", 0.04f, "Chod");
+					g.GetComponent<AI>().odpornoscAtak[2] = true;
+					return g;
+				});
 				Resources.Register(wrogowie, () =>
 				{
 					GameObject g = Wrog("Ptak", 0.04f, "Chod", "Atak");
@@ -113,7 +119,8 @@ namespace Przyklad
 			g.transform.GetChild(0).name = "Beczka";
 			if (nazwa != "PustePole") g.AddComponent<Beczka>();
 			if (nazwa == "Zmienna") g.transform.GetChild(0).gameObject.AddComponent<BeczkaSpecjalna>();
-			if (nazwa == "Aktywator") g.AddComponent<Aktywator>();
+			// A saved prefab's array is empty, not null: an activator with no links creates nothing.
+			if (nazwa == "Aktywator") g.AddComponent<Aktywator>().tablica = new string[0];
 			return g;
 		}
 

@@ -89,6 +89,7 @@ namespace Przyklad
 			Transform wrog = Okno("Wrog", okienka, 9);
 			Wartosc("0", wrog, "Left");
 			Wartosc("1", wrog, "Right");
+			// Saving: "Zapisywanie 1" first closes the window it is called from (with none open, Cofnij saves and leaves).
 			Transform zapis = Okno("Zapis", okienka, 10);
 			Budowa.Tekst("1", zapis, "Save");
 			Budowa.Tekst("2", zapis, "Save and play");

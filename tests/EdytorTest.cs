@@ -68,7 +68,7 @@ namespace Testy
 			{
 				using var a = new Sesja(przygotuj: f => Przygotuj(f, Poziom + "0;0;0;0"));
 				string wyjscie = a.Wykonaj("frames 1", "call Menu RodzajKampania Menu/0/Glowne/Edytor", "frames 1", "call Menu LadowanieScenyKonwerter Menu/0/Kampania/Pasek/4/1", "frames 3");
-				Assert.Contains("scene 1\nscene 0", wyjscie);
+				Assert.Matches(@"scene 1\s+scene 0", wyjscie);
 				Assert.Equal(Poziom + "-2;2;2;20", a.Plik("Edytor-0.txt"));
 			}
 			finally { Environment.SetEnvironmentVariable("GRA_EDYTOR_AUTO", null); }
@@ -146,7 +146,7 @@ namespace Testy
 			Postaw(s, 1, 7, 5, -2);
 			Postaw(s, 1, 0, 7, -2);
 			Postaw(s, 2, 0, -5, 0);
-			string[] Okno(float x, float y, params string[] polecenia) => s.Wykonaj(Klik(x, y).Concat(polecenia).ToArray()).Split('\n');
+			void Okno(float x, float y, params string[] polecenia) => s.Wykonaj(Klik(x, y).Concat(polecenia).ToArray());
 			Okno(0, 1, "call Edytor ZaznaczanyObraz Okienka/Zmienna/0", "call Edytor ZaznaczanyObraz Okienka/Zmienna/3");
 			Assert.Equal((Color)KolorUI, s.Znajdz("Okienka/Zmienna/3").GetComponent<Image>().color);
 			s.Wykonaj("key Escape", "frames 1");
@@ -251,19 +251,20 @@ namespace Testy
 		[Fact]
 		public void ZapisDopisujePoziomGraIWychodzi()
 		{
-			// A new user: the account, then the editor's campaign and a new level in the forest.
-			using var s = new Sesja();
-			s.Wykonaj("frames 1", "text Menu/0/NazwaKonta/Nazwa Gracz", "call Menu NoweKonto Menu/0/NazwaKonta/Nazwa", "frames 1");
-			SceneManager.LoadScene(0);
-			s.Wykonaj("frames 2", "call Menu RodzajKampania Menu/0/Glowne/Edytor", "frames 1", "call Menu EdycjaMapa", "frames 1");
+			// A new user: the account (and the tutorial), then, started again, a new level of the editor's campaign.
+			var n = new Sesja();
+			n.Wykonaj("frames 1", "text Menu/0/NazwaKonta/Nazwa Gracz", "call Menu NoweKonto Menu/0/NazwaKonta/Nazwa", "frames 1");
+			using var s = new Sesja(folder: n.Folder);
+			s.Wykonaj("frames 1", "call Menu RodzajKampania Menu/0/Glowne/Edytor", "frames 1", "call Menu EdycjaMapa", "frames 1");
 			Assert.Contains("scene 1", s.Wykonaj("call Menu WyborSwiata Menu/0/SwiatEdytor/Las", "frames 2"));
 			Postaw(s, 1, 0, 0, -1);
 			Assert.Equal(new[] { "0;0;0;-2;0;2;0", "1", "1;0;0;-1;0;0;1", "0;0;3;19" }, Zapisz(s));
 			Assert.Equal("Saved!", Tekst(s, "Okienka/Komunikat/Tekst"));
 			Assert.EndsWith("\n0;4;0\n0;0;0;0;10000", s.Plik("Edytor.txt"));
-			// Escape closes the message, then with nothing open saves and goes to the menu; the record is not added again.
+			// Escape closes the message; with nothing open it saves and goes to the menu, and adds no second record.
+			s.Wykonaj("key Escape", "frames 1");
 			Postaw(s, 1, 0, 1, -1);
-			Assert.Contains("scene 0", s.Wykonaj("key Escape", "frames 1", "key Escape", "frames 2"));
+			Assert.Contains("scene 0", s.Wykonaj("key Escape", "frames 2"));
 			Assert.Equal("2", s.Plik("Edytor-0.txt").Split('\n')[1]);
 			Assert.Single(s.Plik("Edytor.txt").Split('\n').Skip(3));
 			// Save and play: the game on the level.

@@ -22,15 +22,19 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		[SerializeField] Material wspolny;
-		Material wlasny;
+		bool wlasny;
 		bool widoczny;
-		/// <summary>The renderer's own copy, made on first use.</summary>
+		/// <summary>The renderer's own copy, made on first use; from then on it is also what a clone shares.</summary>
 		public Material material
 		{
-			get => wlasny ?? (wlasny = wspolny == null ? new Material("Default") : new Material(wspolny));
-			set { wspolny = value; wlasny = null; }
+			get
+			{
+				if (!wlasny) { wspolny = wspolny == null ? new Material("Default") : new Material(wspolny); wlasny = true; }
+				return wspolny;
+			}
+			set { wspolny = value; wlasny = false; }
 		}
-		public Material sharedMaterial { get => wspolny; set { wspolny = value; wlasny = null; } }
+		public Material sharedMaterial { get => wspolny; set { wspolny = value; wlasny = false; } }
 		public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
 		/// <summary>A blank placeholder box from the object's position and scale.</summary>
 		public Bounds bounds
