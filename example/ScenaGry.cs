@@ -116,7 +116,7 @@ namespace Przyklad
 		static GameObject Wzor(string nazwa, Color kolor, float sx = 1, float sy = 1, System.Action<GameObject> dalej = null) => Resources.Register("Gra", () =>
 		{
 			GameObject g = Budowa.Obiekt(nazwa);
-			Budowa.Wyglad("Wyglad", g.transform, kolor, sx, sy);
+			Budowa.Wyglad("Wyglad", g.transform, kolor, sx, sy).sharedMaterial.name = nazwa;
 			dalej?.Invoke(g);
 			return g;
 		});

@@ -15,7 +15,7 @@ namespace Testy
 	{
 		const string Menu = "Menu";
 		const string Naglowek = "Gracz\n12345678901234567890\n2;1;3\n";
-		const string Poziom = "Las;0;0;0\n+;0;0;0\n+;1;0;0";
+		const string Poziom = "0;0;0;-2;0;2;0\n0\n100000;-100000;100004;-99980";
 
 		static int WolnyPort()
 		{
@@ -49,7 +49,6 @@ namespace Testy
 			string katalog = Path.Combine(Path.GetTempPath(), "ftp-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(katalog);
 			using var serwer = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d {katalog}") { RedirectStandardError = true });
-			serwer.ErrorDataReceived += (o, e) => { };
 			serwer.BeginErrorReadLine();
 			Environment.SetEnvironmentVariable("GRA_FTP_PORT", port + "");
 			try
@@ -85,7 +84,6 @@ namespace Testy
 				File.WriteAllText(Path.Combine(s.Folder, "Edytor.txt"), Naglowek.TrimEnd('\n'));
 				Assert.Equal("You must create at least one level.", Wyslij(s));
 				File.WriteAllText(Path.Combine(s.Folder, "Edytor.txt"), Naglowek + "0;0;0;0;35.5\n0;0;0;0;10000");
-				File.WriteAllText(Path.Combine(s.Folder, "Edytor-1.txt"), Poziom);
 				Assert.Equal("You didn't set time to map: 2", Wyslij(s));
 				// The server is down: the upload throws, the message stays, and the menu goes on.
 				File.WriteAllText(Path.Combine(s.Folder, "Edytor.txt"), Naglowek + "0;0;0;0;35.5");
