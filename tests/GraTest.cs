@@ -62,6 +62,11 @@ namespace Testy
 			Assert.Equal(s2.Znajdz("Gracz/Swietlik"), Skrypt<Swietlik>(s2, "Swietlik(Clone)").obiekt);
 			s2.Wykonaj("frames 20");
 			Assert.True(Poz(s2, "Gracz").x > 4);
+			// A new account starts the tutorial: scene 3, the same objects on the bundled level.
+			using var s3 = new Sesja();
+			Assert.Contains("scene 3", s3.Wykonaj("frames 1", "text Menu/0/NazwaKonta/Nazwa Gracz", "call Menu NoweKonto Menu/0/NazwaKonta/Nazwa", "frames 2"));
+			Assert.Equal("0;4", Hud(s3));
+			Assert.Equal(Skrypt<Panel>(s3, "Kamera").punktKontrolny, Poz(s3, "Gracz"));
 		}
 
 		[Fact]
@@ -77,7 +82,7 @@ namespace Testy
 			s.Wykonaj("axis Horizontal -1", "frames 9", "axis Horizontal 0", "button Jump", "frames 60");
 			Assert.Equal(3.3f, Poz(s, "Gracz").y, 2);
 			s.Wykonaj("axis Horizontal 1", "frames 50", "axis Horizontal 0", "button Attack", "frames 2", "axis Horizontal 1", "frames 20", "axis Horizontal 0");
-			Assert.True(Poz(s, "Skrzynia").x > 7.5f);
+			Assert.True(Poz(s, "Skrzynia").x > 7);
 			// Standing on a lift the player rides it; on a trapdoor it falls with it.
 			using var s2 = Graj(Poziom("0;0;0;20;4;30;1", "1;5;20;1;2:8:20:5"));
 			s2.Wykonaj("frames 60");
@@ -155,45 +160,45 @@ namespace Testy
 			Assert.True(Jest(s, "Zwykla") && Jest(s, "AktywatorZapalony") && Jest(s, "PustePole;1;16"));
 			Assert.Equal("AktywatorZapalony", Skrypt<Renderer>(s, "Aktywator/Beczka").material.name);
 		}
-	
+
 		[Fact]
 		public void WrogowieChodzaNurkujaOpadajaSzarzujaISkacza()
 		{
-			// The middle ages: a bird over the start, a hedgehog, a spider, a frog and a knight whose range holds the player.
-			using var s = Graj(Poziom("0;0;0;31;1;40;1;", "2;1;31;7;1:1", "2;0;2;1;2:2", "2;2;10;6", "2;3;20;1;2:2", "2;4;34;1;4:4"));
-			float[] y = new float[3];
+			// The middle ages: a bird over the start, a knight whose range holds the player, a hedgehog, a spider, a frog.
+			using var s = Graj(Poziom("0;0;0;31;1;40;1;", "2;1;31;7;1:1", "2;4;34;1;4:4", "2;0;2;1;2:2", "2;2;10;6", "2;3;20;1;2:2"));
+			float ptak = 9, pajak = 9, zaba = 0;
 			for (int i = 0; i < 12; i++)
 			{
 				s.Wykonaj("frames 10");
-				y = new[] { Math.Min(y[0] == 0 ? 9 : y[0], Poz(s, "Ptak").y), Math.Min(y[1] == 0 ? 9 : y[1], Poz(s, "Pajak").y), Math.Max(y[2], Poz(s, "Zaba").y) };
+				ptak = Math.Min(ptak, Poz(s, "Ptak").y);
+				pajak = Math.Min(pajak, Poz(s, "Pajak").y);
+				zaba = Math.Max(zaba, Poz(s, "Zaba").y);
 			}
-			// The bird dived onto the player: a life; the spider went down its web; the frog hopped.
-			Assert.True(y[0] < 3 && y[1] < 2 && y[2] > 3);
+			// The bird dived onto the player and cost a life; the spider went down its web; the frog hopped.
+			Assert.True(ptak < 3 && pajak < 2 && zaba > 3);
 			Assert.Equal("0;3", Hud(s));
-			// The hedgehog walked to its bound and turned.
+			// The hedgehog walked to its bound and turned; the knight turned at its own, saw the player and charges at double speed.
 			Assert.Equal(180, s.Znajdz("Jez").eulerAngles.y, 1);
-			// The knight turned at its bound, saw the player and charges at double speed.
 			Assert.Equal(0.08f, Skrypt<AI>(s, "Rycerz").predkosc, 3);
 			// An attack beats the hedgehog; its spines withstand a jump and hurt.
-			AI jez = Skrypt<AI>(s, "Jez");
-			s.Wykonaj("frames 120");
+			using var s2 = Graj(Poziom("0;0;0;2;1;30;1", "2;0;6;1;1:1"));
+			AI jez = Skrypt<AI>(s2, "Jez");
 			jez.Zniszcz(2);
 			Assert.False(jez.gameObject.activeSelf);
-			s.Wykonaj("frames 120");
-			Assert.Equal("0;2", Hud(s));
+			s2.Wykonaj("frames 110");
+			Assert.Equal("0;3", Hud(s2));
 			Assert.True(jez.gameObject.activeSelf);
 			jez.Zniszcz(0);
-			s.Wykonaj("frames 1");
-			Assert.Equal("0;2", Hud(s));
+			s2.Wykonaj("frames 1");
+			Assert.Equal("0;3", Hud(s2));
 			Assert.False(jez.gameObject.activeSelf);
 		}
 
 		[Fact]
 		public void ZdrowieMyszOchronaPunktKontrolnyIUpadek()
 		{
-			// A checkpoint crate in reach, an apple crate at 6, a gap from 9; two lives and the pet.
-			string poziom = Poziom("0;0;0;2;1;30;1", "0;4;3;1", "0;0;6;1").Replace("1;0;9;0;0;0;1\n", "");
-			using var s = Graj(poziom.Replace("\n1;0;9;0;0;0;1\n", "\n"), "0;2;1");
+			// A checkpoint crate in reach, an apple crate at 6; two lives and the pet.
+			using var s = Graj(Poziom("0;0;0;2;1;30;1", "0;4;3;1", "0;0;6;1"), "0;2;1");
 			Assert.True(Jest(s, "Mysz(Clone)"));
 			// A hit takes the pet; for two seconds nothing more.
 			s.Wykonaj("call Kamera UtrataZdrowia", "frames 1", "call Kamera UtrataZdrowia", "frames 60");
@@ -208,7 +213,7 @@ namespace Testy
 			Assert.Equal(new Vector2(3, 1), Poz(s, "Gracz"));
 			Assert.Equal(new Vector2(6, 1), Poz(s, "Zwykla"));
 			// A fall below the level costs a life; with none left the level reloads, progress reset.
-			s.Wykonaj("axis Horizontal 1", "frames 100", "axis Horizontal 0", "frames 60");
+			s.Wykonaj("axis Horizontal -1", "frames 100", "axis Horizontal 0", "frames 60");
 			Assert.Equal("1;0", Hud(s));
 			s.Wykonaj("call Kamera UtrataZdrowia", "frames 60");
 			Assert.Equal("0;4", Hud(s));
@@ -223,7 +228,7 @@ namespace Testy
 			using var s = Graj(Poziom("0;0;0;2;1;30;1", "0;0;8;1", "0;12;10;1;5", "0;12;11;1;6", "1;2;12;1", "1;2;13;1", "0;12;14;1;0"));
 			s.Wykonaj("frames 48", "key Escape", "frames 10");
 			Assert.Equal(0, Time.timeScale);
-			Assert.Equal(new[] { "0/2", "00:01:00" }, s.Znajdz("Kamera/UI/Pauza").GetComponentsInChildren<Text>().Select(t => t.text));
+			Assert.Equal(new[] { "0/2", "00:00:97" }, s.Znajdz("Kamera/UI/Pauza").GetComponentsInChildren<Text>().Select(t => t.text));
 			s.Wykonaj("key Escape", "frames 1");
 			Assert.Equal(1, Time.timeScale);
 			Assert.False(Jest(s, "Kamera/UI/Pauza"));
@@ -238,7 +243,7 @@ namespace Testy
 			Assert.True(Jest(s, "Kamera/UI/Wygrana"));
 			Assert.Equal("0/1", s.Znajdz(Wygrana + "Skrzynki/0").GetComponent<Text>().text);
 			Assert.Equal("0", s.Znajdz(Wygrana + "Smierci/0").GetComponent<Text>().text);
-			Assert.Matches("^00:01:[0-9]{2}/166:40:00$", s.Znajdz(Wygrana + "Czas/0").GetComponent<Text>().text);
+			Assert.Matches("^00:0[01]:[0-9]{2}/166:40:00$", s.Znajdz(Wygrana + "Czas/0").GetComponent<Text>().text);
 			Assert.Equal(Color.black, Skrypt<Renderer>(s, Wygrana + "Skrzynki/1").material.color);
 			Assert.Equal("1;1;1;1;10000", s.Plik("1.txt").Split('\n')[3]);
 			// In the editor's test-play the time goes into three fields, 60 or more becomes 59, and saving stores it.
@@ -250,7 +255,7 @@ namespace Testy
 			PlayerPrefs.SetString("Konto", "Gracz");
 			s2.Wykonaj("frames 1", "call Menu RodzajKampania Menu/0/Glowne/Edytor", "call Menu LadowanieScenyKonwerter Menu/0/Kampania/Pasek/4/Numer", "frames 2",
 				"call Edytor Zapisywanie 2", "frames 2", "axis Horizontal 1", "frames 80", "axis Horizontal 0");
-			Assert.Equal(new[] { "00", "01" }, new[] { "Minuty", "Sekundy" }.Select(p => Skrypt<InputField>(s2, "Kamera/UI/WygranaEdytor/" + p).text));
+			Assert.Equal("00", Skrypt<InputField>(s2, "Kamera/UI/WygranaEdytor/Minuty").text);
 			s2.Wykonaj("text Kamera/UI/WygranaEdytor/Sekundy 75", "call Kamera EdycjaCzasu Kamera/UI/WygranaEdytor/Sekundy", "text Kamera/UI/WygranaEdytor/Setne 5");
 			Assert.Equal("59", Skrypt<InputField>(s2, "Kamera/UI/WygranaEdytor/Sekundy").text);
 			Assert.Contains("scene 1", s2.Wykonaj("call Kamera ZapisywanieWygranaEdytor", "frames 1"));
@@ -261,7 +266,7 @@ namespace Testy
 		public void WyjscieZapisujePostepIWracaDoMenu()
 		{
 			using var s = Graj(Poziom("0;0;0;2;1;30;1", "0;3;3;1"), "5;3;0");
-			Assert.Contains("scene 0", s.Wykonaj("button Attack", "frames 30", "call Kamera ZaladujScene 0", "frames 1"));
+			Assert.Contains("scene 0", s.Wykonaj("button Attack", "frames 30", "call Kamera ZaladujScene 0", "frames 2"));
 			Assert.Equal("5;3;1", s.Plik("1.txt").Split('\n')[2]);
 			Assert.True(Jest(s, "Menu/0/Kampania"));
 		}

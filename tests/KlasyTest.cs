@@ -1,0 +1,106 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Testy
+{
+	/// <summary>The scripts on the game's pieces (G5, G6), in levels of a pack the test writes, loaded as the menu does.</summary>
+	public class KlasyTest
+	{
+		/// <summary>Pack "9" with these levels: each a header and its pieces, over ground from x -4 to 16.</summary>
+		static Sesja Paczka(params string[][] poziomy)
+		{
+			var s = new Sesja();
+			s.Wykonaj("frames 1");
+			File.WriteAllText(Path.Combine(s.Folder, "9.txt"), "Klasy\nTest\n0;4;0" + string.Concat(poziomy.Select(p => "\n0;0;0;0;10000")));
+			for (int i = 0; i < poziomy.Length; i++)
+			{
+				var kawalki = Enumerable.Range(-4, 21).Select(x => "1;0;" + x + ";0;0;0;1").Concat(poziomy[i].Skip(1)).ToList();
+				File.WriteAllText(Path.Combine(s.Folder, "9-" + i + ".txt"), poziomy[i][0] + "\n" + kawalki.Count + "\n" + string.Join("\n", kawalki) + "\n-10;70;0;10");
+			}
+			return s;
+		}
+
+		static void Graj(Sesja s, int poziom)
+		{
+			MenuGlowne.idPliku = "9";
+			MenuGlowne.numerPliku = poziom;
+			SceneManager.LoadScene(2);
+			s.Wykonaj("frames 2");
+		}
+
+		static T[] Wszystkie<T>() where T : Object => (T[])Object.FindObjectsOfType(typeof(T));
+		static Transform Gracz => Wszystkie<Gracz>()[0].transform;
+
+		[Fact]
+		public void WodaPlyniePoziomamiIWzbieraNadGlowe()
+		{
+			using var s = Paczka(
+				// A pit two levels deep at x 4, its water given two levels; water flowing right at x 8 and left at x 12.
+				new[] { "0;0;0;0;1;40;1", "1;0;3;1;0;0;1", "1;0;5;1;0;0;1", "1;0;3;2;0;0;1", "1;0;5;2;0;0;1",
+					"1;8;4;1;0;0;1;1:2:2", "1;8;8;3;0;0;1;2:1:0", "1;8;12;3;0;0;1;2:0:0" },
+				// A flood from the level's start where the player stands.
+				new[] { "0;0;0;0;1;40;1", "1;8;0;1;0;0;1;0:1:0" },
+				// A flood just outside the camera's view.
+				new[] { "0;0;0;0;1;40;1", "1;8;17;1;0;0;1;0:0:0" });
+			Graj(s, 0);
+			s.Wykonaj("frames 60");
+			var plynace = Wszystkie<WodaDynamiczna>().OrderBy(w => w.prawo).Select(w => w.transform.position.x).ToArray();
+			Assert.True(plynace[0] < 10 && plynace[1] > 10, string.Join(" ", plynace));
+			Assert.Contains(Wszystkie<WodaPoziomowa>(), w => w.transform.position == new Vector3(4, 2));
+
+			Graj(s, 1);
+			Woda powodz = Wszystkie<Woda>().Single();
+			s.Wykonaj("frames 50");
+			Assert.True(powodz.transform.localScale.y > 1.4f);
+			Assert.Equal("4", s.Znajdz("Kamera/HUD/Zycie").GetComponent<UnityEngine.UI.Text>().text);
+			// Over the head it costs a life, and the respawn brings back a fresh flood.
+			s.Wykonaj("frames 110");
+			Assert.Equal("3", s.Znajdz("Kamera/HUD/Zycie").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.True(Wszystkie<Woda>().Single().transform.localScale.y < 1.2f);
+
+			Graj(s, 2);
+			powodz = Wszystkie<Woda>().Single();
+			s.Wykonaj("frames 30");
+			Assert.Equal(1f, powodz.transform.localScale.y);
+			s.Wykonaj("axis Horizontal 1", "frames 25", "axis Horizontal 0", "frames 30");
+			Assert.True(powodz.transform.localScale.y > 1.2f);
+		}
+
+		[Fact]
+		public void PokretloWindaISwietlik()
+		{
+			// The dark world: the player starts on a lift going up to (-5, 5), beside a crank with range 5 and
+			// platforms 4 and 8 units from it.
+			using var s = Paczka(new[] { "1;0;0;-5;2;40;1;", "1;5;-5;1;0;0;1;2:8:-5:5", "1;7;-6;5;0;0;1;4:5", "1;6;-2;5;0;0;1;2", "1;6;2;5;0;0;1;2" });
+			Graj(s, 0);
+			Transform winda = Wszystkie<Winda>()[0].transform;
+			Swietlik swietlik = Wszystkie<Swietlik>().Single();
+			Transform Platforma(float x) => Wszystkie<Dynamiczny>().Single(d => d.transform.position.x == x).transform;
+			float Odstep() => Vector2.Distance(swietlik.transform.position, swietlik.obiekt.position);
+
+			s.Wykonaj("frames 58");
+			Assert.Equal(new Vector3(-5, 5), winda.position);
+			Assert.Equal(winda, Gracz.parent);
+			Assert.Equal(5.5f, Gracz.position.y, 2);
+			Assert.True(Odstep() < 1, "" + Odstep());
+
+			s.Wykonaj("button Attack", "frames 30");
+			Assert.True(Platforma(-2).position.y > 5.5f);
+			Assert.Equal(5f, Platforma(2).position.y);
+
+			// After a one-second stop it brings the player back down; the firefly follows the player walking off,
+			// and the platform comes down once its two seconds are over.
+			s.Wykonaj("frames 80");
+			Assert.Equal(new Vector3(-5, 1), winda.position);
+			Assert.Equal(1.5f, Gracz.position.y, 2);
+			s.Wykonaj("axis Horizontal 1", "frames 30");
+			Assert.True(Gracz.position.x > -3);
+			Assert.True(Odstep() < 1.5f, "" + Odstep());
+			s.Wykonaj("axis Horizontal 0", "frames 30");
+			Assert.True(Platforma(-2).position.y < 5.1f);
+		}
+	}
+}
