@@ -32,10 +32,12 @@ namespace Przyklad
 				Resources.Register(obiekty, () => Kawalek("Pokretlo", 8, 0.6f, 1, "Pokretlo", typeof(Pokretlo)));
 				Resources.Register(obiekty, () =>
 				{
+					// Three renderers in all (WodaPoziomowa keeps three), one on the root, where the flood hears OnBecameVisible.
 					GameObject g = Kawalek("Woda", 8, 1, 1, "Woda");
 					g.GetComponent<BoxCollider2D>().isTrigger = true;
+					g.AddComponent<MeshRenderer>().sharedMaterial = Budowa.Material("Woda", Color.blue);
 					Budowa.Wyglad("Powierzchnia", g.transform, Color.blue);
-					Budowa.Wyglad("Piana", g.transform, Color.white);
+					Budowa.Obiekt("Piana", g.transform);
 					return g;
 				});
 				Resources.Register(obiekty, () => Wyzwalacz(Kawalek("Jablko", 13, 0.6f, 0.6f, "Interaktywne")));

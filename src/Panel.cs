@@ -356,11 +356,11 @@ public class Panel : MonoBehaviour {
 		
 		// Water is reset by destroying every live object named "Woda" and cloning a fresh copy
 		// from each inactive template; the old template is swapped for the new inactive copy.
+		if(wodaLista.Count > 0) foreach(GameObject obiekt in GameObject.FindGameObjectsWithTag ("Woda")){
+			if(obiekt.name == "Woda") Destroy (obiekt.gameObject);
+		}
 		for(int i = 0; i < wodaLista.Count; i++){
 			
-			foreach(GameObject obiekt in GameObject.FindGameObjectsWithTag ("Woda")){
-				if(obiekt.name == "Woda") Destroy (obiekt.gameObject);
-			}
 			Transform ref_transform = wodaLista[i].transform;
 			GameObject instancja = Instantiate(ref_transform.gameObject, ref_transform.position, ref_transform.rotation);
 			instancja.transform.localScale = ref_transform.localScale;

@@ -41,8 +41,8 @@ namespace Testy
 				// A pit two levels deep at x 4, its water given two levels; water flowing right at x 8 and left at x 12.
 				new[] { "0;0;0;0;1;40;1", "1;0;3;1;0;0;1", "1;0;5;1;0;0;1", "1;0;3;2;0;0;1", "1;0;5;2;0;0;1",
 					"1;8;4;1;0;0;1;1:2:2", "1;8;8;3;0;0;1;2:1:0", "1;8;12;3;0;0;1;2:0:0" },
-				// A flood from the level's start where the player stands.
-				new[] { "0;0;0;0;1;40;1", "1;8;0;1;0;0;1;0:1:0" },
+				// Floods from the level's start, one where the player stands.
+				new[] { "0;0;0;0;1;40;1", "1;8;0;1;0;0;1;0:1:0", "1;8;10;1;0;0;1;0:1:0" },
 				// A flood just outside the camera's view.
 				new[] { "0;0;0;0;1;40;1", "1;8;17;1;0;0;1;0:0:0" });
 			Graj(s, 0);
@@ -52,14 +52,15 @@ namespace Testy
 			Assert.Contains(Wszystkie<WodaPoziomowa>(), w => w.transform.position == new Vector3(4, 2));
 
 			Graj(s, 1);
-			Woda powodz = Wszystkie<Woda>().Single();
+			Woda powodz = Wszystkie<Woda>().Single(w => w.transform.position.x == 0);
 			s.Wykonaj("frames 50");
 			Assert.True(powodz.transform.localScale.y > 1.4f);
 			Assert.Equal("4", s.Znajdz("Kamera/HUD/Zycie").GetComponent<UnityEngine.UI.Text>().text);
-			// Over the head it costs a life, and the respawn brings back a fresh flood.
+			// Over the head it costs a life, and the respawn brings back each flood fresh.
 			s.Wykonaj("frames 110");
 			Assert.Equal("3", s.Znajdz("Kamera/HUD/Zycie").GetComponent<UnityEngine.UI.Text>().text);
-			Assert.True(Wszystkie<Woda>().Single().transform.localScale.y < 1.2f);
+			Assert.Equal(2, Wszystkie<Woda>().Length);
+			Assert.All(Wszystkie<Woda>(), w => Assert.True(w.transform.localScale.y < 1.2f));
 
 			Graj(s, 2);
 			powodz = Wszystkie<Woda>().Single();

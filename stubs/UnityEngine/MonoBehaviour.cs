@@ -80,6 +80,5 @@ namespace UnityEngine
 			return Petla.Uruchom(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) => Petla.Zatrzymaj(this, methodName);
-		public void StopAllCoroutines() => Petla.ZatrzymajWszystkie(this);
 	}
 }

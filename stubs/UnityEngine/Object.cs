@@ -18,7 +18,6 @@ namespace UnityEngine
 		internal bool zniszczony;
 		string nazwa = "";
 		public virtual string name { get => nazwa; set => nazwa = value; }
-		public int GetInstanceID() => id;
 		internal virtual bool Zyje => !zniszczony;
 
 		public static bool operator ==(Object a, Object b)

@@ -53,7 +53,7 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float gravityScale = 1;
+		internal float gravityScale = 1;
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		/// <summary>A force for one step: mass 1, so the step's change of velocity is force times the step.</summary>
 		public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;

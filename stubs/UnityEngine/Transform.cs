@@ -32,12 +32,12 @@ namespace UnityEngine
 		}
 		static float Dziel(float a, float b) => b == 0 ? 0 : a / b;
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 lokalny = localPosition + localRotation * Vector3.Scale(localScale, p);
 			return rodzic == null ? lokalny : rodzic.TransformPoint(lokalny);
 		}
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (rodzic != null) p = rodzic.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
