@@ -54,7 +54,7 @@ namespace Przyklad
 			Budowa.Tekst("Opis", Okno("Pusto", okienka, 1), "No options");
 			// The cycling crate's bonuses, each an Image named by its index.
 			Transform zmienna = Okno("Zmienna", okienka, 2);
-			string[] bonusy = { "Apple", "Apples", "Life", "Pet" };
+			string[] bonusy = { "None", "Apples", "Life", "Pet" };
 			for (int i = 0; i < 4; i++) Budowa.Tekst("Opis", Budowa.Obraz(i + "", zmienna).transform, bonusy[i]);
 			// The empty box's kind: what the activator turns it into (Panel.beczkiAktywacja).
 			Transform pustePole = Okno("PustePole", okienka, 3);

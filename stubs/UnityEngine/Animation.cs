@@ -52,7 +52,7 @@ namespace UnityEngine
 		/// <summary>A clip that does not loop ends at its length.</summary>
 		internal static void Krok()
 		{
-			foreach (var a in Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy).SelectMany(g => g.komponenty.OfType<Animation>()).ToList())
+			foreach (var a in Scena.Aktywne<Animation>())
 				if (a.enabled)
 					foreach (var k in a.Stany.Where(k => k.enabled))
 					{

@@ -53,7 +53,7 @@ namespace UnityEngine
 			if (!k) return;
 			Vector3 p = k.transform.position;
 			float h = k.orthographicSize, w = h * k.aspect;
-			foreach (var r in Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy).SelectMany(g => g.komponenty.OfType<Renderer>()).ToList())
+			foreach (var r in Scena.Aktywne<Renderer>())
 			{
 				if (r.widoczny || !r) continue;
 				Bounds b = r.bounds;
@@ -103,8 +103,7 @@ namespace UnityEngine
 
 		/// <summary>The active camera tagged MainCamera.</summary>
 		public static Camera main => allCameras.FirstOrDefault(c => c.tag == "MainCamera");
-		public static Camera[] allCameras => Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy)
-			.SelectMany(g => g.komponenty.OfType<Camera>()).Where(c => c && c.enabled).ToArray();
+		public static Camera[] allCameras => Scena.Aktywne<Camera>().Where(c => c && c.enabled).ToArray();
 
 		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
 		public Vector3 ScreenToWorldPoint(Vector3 p)

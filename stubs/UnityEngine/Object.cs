@@ -47,8 +47,7 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			var znalezione = Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy)
-				.SelectMany(g => g.komponenty).Where(c => c && type.IsInstanceOfType(c)).ToList();
+			var znalezione = Scena.Aktywne<Component>().Where(c => c && type.IsInstanceOfType(c)).ToList();
 			Array tablica = Array.CreateInstance(type, znalezione.Count);
 			for (int i = 0; i < znalezione.Count; i++) tablica.SetValue(znalezione[i], i);
 			return (Object[])tablica;

@@ -10,6 +10,8 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> Obiekty = new List<GameObject>();
 		internal static readonly List<string> Znaczniki = new List<string>();
+		/// <summary>The components of a kind on the active objects of the scene.</summary>
+		internal static List<T> Aktywne<T>() => Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy).SelectMany(g => g.komponenty.OfType<T>()).ToList();
 	}
 
 	/// <summary>The host's handle on the loop: it runs frames one by one.</summary>

@@ -73,9 +73,7 @@ namespace UnityEngine
 			else { pominiete.Remove((layer1, layer2)); pominiete.Remove((layer2, layer1)); }
 		}
 
-		static IEnumerable<Collider2D> Wszystkie() => Scena.Obiekty.ToList()
-			.Where(g => g.wScenie && g && g.activeInHierarchy)
-			.SelectMany(g => g.komponenty.OfType<Collider2D>().ToList()).Where(c => c.Liczy);
+		static IEnumerable<Collider2D> Wszystkie() => Scena.Aktywne<Collider2D>().Where(c => c.Liczy);
 
 		static IEnumerable<Collider2D> Zapytanie(int mask) =>
 			Wszystkie().Where(c => (mask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
@@ -133,7 +131,7 @@ namespace UnityEngine
 		{
 			var wszystkie = Wszystkie().ToList();
 			float dt = Time.fixedDeltaTime;
-			foreach (var cialo in Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy).SelectMany(g => g.komponenty.OfType<Rigidbody2D>()).ToList())
+			foreach (var cialo in Scena.Aktywne<Rigidbody2D>())
 			{
 				if (!cialo) continue;
 				cialo.velocity += gravity * cialo.gravityScale * dt;
@@ -146,7 +144,7 @@ namespace UnityEngine
 			}
 			var nowe = new HashSet<(int, int)>();
 			var zdarzenia = new List<(Collider2D, Collider2D)>();
-			foreach (var cialo in Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy).SelectMany(g => g.komponenty.OfType<Rigidbody2D>()).ToList())
+			foreach (var cialo in Scena.Aktywne<Rigidbody2D>())
 				foreach (var a in cialo.GetComponentsInChildren<Collider2D>().Where(c => c.Liczy))
 					foreach (var b in wszystkie)
 					{
