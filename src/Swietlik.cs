@@ -11,10 +11,7 @@ public class Swietlik : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		if(obiekt)
-		{
-			Vector2 pozycja = Vector2.Lerp(transform.position, obiekt.position, 0.1f);
-			transform.position = new Vector3(pozycja.x, pozycja.y, obiekt.position.z);
-		}
+		Vector2 pozycja = Vector2.Lerp(transform.position, obiekt.position, 0.1f);
+		transform.position = new Vector3(pozycja.x, pozycja.y, obiekt.position.z);
 	}
 }

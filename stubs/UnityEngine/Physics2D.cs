@@ -53,7 +53,6 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		internal float gravityScale = 1;
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		/// <summary>A force for one step: mass 1, so the step's change of velocity is force times the step.</summary>
 		public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
@@ -134,13 +133,13 @@ namespace UnityEngine
 			foreach (var cialo in Scena.Aktywne<Rigidbody2D>())
 			{
 				if (!cialo) continue;
-				cialo.velocity += gravity * cialo.gravityScale * dt;
+				cialo.velocity += gravity * dt;
 				var wlasne = cialo.GetComponentsInChildren<Collider2D>().Where(c => !c.isTrigger && c.Liczy).ToList();
 				var inne = wszystkie.Where(c => !c.isTrigger && c.transform.GetComponentInParent(typeof(Rigidbody2D)) != cialo).ToList();
 				Przesun(cialo, wlasne, inne, new Vector2(cialo.velocity.x * dt, 0), 0);
 				// Resting on something, friction (the default material's 0.4) slows the sliding: a pushed crate stops.
 				if (Przesun(cialo, wlasne, inne, new Vector2(0, cialo.velocity.y * dt), 1))
-					cialo.velocity.x = Math.Sign(cialo.velocity.x) * Math.Max(0, Math.Abs(cialo.velocity.x) - 0.4f * Math.Abs(gravity.y * cialo.gravityScale) * dt);
+					cialo.velocity.x = Math.Sign(cialo.velocity.x) * Math.Max(0, Math.Abs(cialo.velocity.x) - 0.4f * Math.Abs(gravity.y) * dt);
 			}
 			var nowe = new HashSet<(int, int)>();
 			var zdarzenia = new List<(Collider2D, Collider2D)>();
