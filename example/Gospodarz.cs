@@ -171,12 +171,17 @@ namespace Przyklad
 			else Pokaz(t, 0);
 		}
 
+		/// <summary>A colour as #RRGGBBAA.</summary>
+		static string Kolor(Color32 c) => $"#{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}";
+
 		static void Pokaz(Transform t, int wciecie)
 		{
 			if (!t.gameObject.activeSelf) return;
 			string opis = new string(' ', wciecie * 2) + t.name;
 			if (t.GetComponent<Text>() is Text tekst && tekst) opis += " \"" + tekst.text + "\"";
 			if (t.GetComponent<InputField>() is InputField pole && pole) opis += " [" + pole.text + "]";
+			Color kolor = t.GetComponent<Graphic>() is Graphic g && g ? g.color : t.GetComponent<Renderer>() is Renderer r && r && r.sharedMaterial != null ? r.sharedMaterial.color : Color.white;
+			if (kolor != Color.white) opis += " " + Kolor(kolor);
 			if (t.GetComponent<Collider2D>() || t.GetComponent<Rigidbody2D>())
 				opis += string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", t.position.x, t.position.y);
 			Wyjscie.WriteLine(opis);
@@ -189,8 +194,10 @@ namespace Przyklad
 		static int Main(string[] args)
 		{
 			bool urzadzenie = args.Contains("--device");
-			string folder = args.FirstOrDefault(a => a != "--device") ?? Directory.GetCurrentDirectory();
+			string folder = args.FirstOrDefault(a => !a.StartsWith("--")) ?? Directory.GetCurrentDirectory();
 			Gospodarz.Start(folder, urzadzenie);
+			// A phone with no connection.
+			if (args.Contains("--offline")) Application.internetReachability = NetworkReachability.NotReachable;
 			string linia;
 			while (!Gospodarz.Koniec && (linia = Console.In.ReadLine()) != null)
 				if (!Gospodarz.Polecenie(linia)) break;

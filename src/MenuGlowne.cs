@@ -143,7 +143,7 @@ public class MenuGlowne:MonoBehaviour{
 				RodzajKampania(tablica[int.Parse(id)]);
 		}
 		obiekt=transform.GetChild(0).Find("Opcje");
-		for(int i=0;i<1;i++)
+		for(int i=0;i<3;i++)
 			if(PlayerPrefs.GetInt(i+"Ustawienia")==1)
 				obiekt.GetChild(i).GetComponent<Text>().text="On";
 		start=false;

@@ -170,7 +170,7 @@ namespace Testy
 			Assert.Equal("Off", Tekst(s, "Menu/0/Opcje/1").text);
 			using var s2 = new Sesja(folder: s.Folder);
 			s2.Wykonaj("frames 1");
-			Assert.Equal("On", Tekst(s2, "Menu/0/Opcje/0").text);
+			Assert.Equal(new[] { "On", "Off", "On" }, Enumerable.Range(0, 3).Select(i => Tekst(s2, "Menu/0/Opcje/" + i).text));
 			Assert.Equal(new[] { 1, 0, 1 }, Enumerable.Range(0, 3).Select(i => PlayerPrefs.GetInt(i + "Ustawienia")));
 		}
 
