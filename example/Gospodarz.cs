@@ -54,9 +54,9 @@ namespace Przyklad
 		{
 			for (int i = 0; i < n && !Koniec; i++)
 			{
-				int scena = SceneManager.aktywna;
+				int wczytania = SceneManager.wczytania;
 				Petla.Klatka();
-				if (SceneManager.aktywna != scena || Petla.Klatki == 1) Wyjscie.WriteLine("scene " + SceneManager.aktywna);
+				if (SceneManager.wczytania != wczytania) Wyjscie.WriteLine("scene " + SceneManager.aktywna);
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace Przyklad
 			if (t.GetComponent<InputField>() is InputField pole && pole) opis += " [" + pole.text + "]";
 			Color kolor = t.GetComponent<Graphic>() is Graphic g && g ? g.color : t.GetComponent<Renderer>() is Renderer r && r && r.sharedMaterial != null ? r.sharedMaterial.color : Color.white;
 			if (kolor != Color.white) opis += " " + Kolor(kolor);
-			if (t.GetComponent<Collider2D>() || t.GetComponent<Rigidbody2D>())
+			if (t.GetComponent<Collider2D>() || t.GetComponent<Rigidbody2D>() || t.GetComponent<Renderer>() || t.GetComponent<Camera>() || t.GetComponent<MonoBehaviour>())
 				opis += string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", t.position.x, t.position.y);
 			Wyjscie.WriteLine(opis);
 			foreach (Transform d in t) Pokaz(d, wciecie + 1);

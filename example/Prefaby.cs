@@ -114,11 +114,14 @@ namespace Przyklad
 			return g;
 		}
 
-		/// <summary>A crate: child 0 named "Beczka" holds its look.</summary>
+		/// <summary>
+		/// A crate: child 0 named "Beczka" holds its look, which puts it in the level's crate total; the crates that
+		/// never break (the metal arrow, the activator and the detonator, as empty boxes of kinds 5 and 6) keep their own name.
+		/// </summary>
 		static GameObject Skrzynka(string nazwa)
 		{
 			GameObject g = Kawalek(nazwa, 8, 1, 1, nazwa == "Nitro" ? "Interaktywne" : nazwa == "PustePole" ? "Aktywator" : "Zniszczalne");
-			g.transform.GetChild(0).name = "Beczka";
+			if (nazwa != "StrzalkaMetal" && nazwa != "Aktywator" && nazwa != "Detonator") g.transform.GetChild(0).name = "Beczka";
 			if (nazwa != "PustePole") g.AddComponent<Beczka>();
 			if (nazwa == "Zmienna") g.transform.GetChild(0).gameObject.AddComponent<BeczkaSpecjalna>();
 			// A saved prefab's array is empty, not null: an activator with no links creates nothing.

@@ -69,7 +69,7 @@ namespace Przyklad
 			{
 				// A field and its text on one object: typing sets both, and EdycjaCzasu finds the field from the text.
 				Text t = Budowa.Tekst(n, wygranaEdytor.transform);
-				t.gameObject.AddComponent<InputField>();
+				t.gameObject.AddComponent<InputField>().textComponent = t;
 			}
 			wygranaEdytor.SetActive(false);
 			panel.wygranaEdytorObiekt = wygranaEdytor.transform;

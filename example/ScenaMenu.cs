@@ -66,7 +66,7 @@ namespace Przyklad
 
 			// One Text a setting, named by its number: 0 particles, 1 sound, 2 touch arrows.
 			Transform opcje = Okno("Opcje", plotno);
-			string[] ustawienia = { "Particles", "Sound off", "Touch arrows" };
+			string[] ustawienia = { "Particles off", "Sound off", "Touch arrows" };
 			for (int i = 0; i < ustawienia.Length; i++)
 				Budowa.Tekst("Opis", Budowa.Tekst(i + "", opcje, "Off").transform, ustawienia[i]);
 

@@ -57,6 +57,8 @@ public class Beczka : MonoBehaviour
 			if(rodzaj<2)								//wyłącznie ruch poziomy bądź z dołu uruchamiaja
 			{
 				panel.BeczkaUtrataZdrowia(0, gameObject);
+				// The blast has already counted and removed the barrel.
+				niszczenie=false;
 			}
 			else										//ruch pionowy inicjuje akcje pozycji
 			{

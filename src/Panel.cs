@@ -354,10 +354,10 @@ public class Panel : MonoBehaviour {
 			
 		}
 		
-		// Water is reset by destroying every live object named "Woda" and cloning a fresh copy
-		// from each inactive template; the old template is swapped for the new inactive copy.
+		// Floods are reset by destroying every live one and cloning a fresh copy from each inactive
+		// template; the old template is swapped for the new inactive copy.
 		if(wodaLista.Count > 0) foreach(GameObject obiekt in GameObject.FindGameObjectsWithTag ("Woda")){
-			if(obiekt.name == "Woda") Destroy (obiekt.gameObject);
+			if(obiekt.GetComponent (typeof(Woda))) Destroy (obiekt.gameObject);
 		}
 		for(int i = 0; i < wodaLista.Count; i++){
 			

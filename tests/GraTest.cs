@@ -121,7 +121,7 @@ namespace Testy
 		public void RodzajeSkrzynek()
 		{
 			using var s = Graj(Poziom("0;0;0;-3;1;30;1", "0;0;1;1", "0;1;2;1", "0;2;3;1", "0;3;4;1", "0;4;5;1", "0;5;6;1", "0;6;7;1", "0;7;10;1", "0;7;11;1",
-				"0;8;13;1", "0;8;14;1", "0;11;16;1", "0;9;0;1;0:0:1:0", "0;10;18;1;0;14:15", "0;12;20;1;0", "0;12;21;1;6", "0;12;22;1;1"));
+				"0;8;13;1", "0;8;14;1", "0;11;16;1", "0;9;0;1;0:0:1:0", "0;10;18;1;0;14:15", "0;12;20;1;0", "0;12;21;1;6", "0;12;22;1;1", "0;7;26;1"));
 			Panel panel = Skrypt<Panel>(s, "Kamera");
 			void Rozbij(string nazwa, int rodzaj) => Skrypt<Beczka>(s, nazwa).Zniszcz(panel, rodzaj);
 			Rozbij("Zwykla", 0);
@@ -140,12 +140,16 @@ namespace Testy
 			Assert.Equal(6, panel.skryptGracz.fizyka.velocity.y);
 			s.Wykonaj("frames 1");
 			Assert.True(Jest(s, "Strzalka") && Jest(s, "StrzalkaMetal"));
-			// TNT from above counts down 3 s, then blasts its neighbour too.
+			// TNT from above counts down 3 s, then blasts its neighbour too (not the one far off).
 			Rozbij("TNT", 2);
 			s.Wykonaj("frames 140");
-			Assert.Equal(2, Petla.Korzenie.Count(g => g.name == "TNT"));
+			Assert.Equal(3, Petla.Korzenie.Count(g => g.name == "TNT"));
 			s.Wykonaj("frames 30");
-			Assert.False(Jest(s, "TNT"));
+			Assert.Equal(1, Petla.Korzenie.Count(g => g.name == "TNT"));
+			// Set off from the side it blasts at once, and counts once.
+			int rozbite = panel.iloscBeczki[0];
+			Rozbij("TNT", 0);
+			Assert.Equal(rozbite + 1, panel.iloscBeczki[0]);
 			// The detonator sets off every Nitro and stays.
 			Rozbij("Detonator", 0);
 			s.Wykonaj("frames 1");
@@ -158,7 +162,7 @@ namespace Testy
 			Rozbij("Aktywator", 0);
 			s.Wykonaj("frames 1");
 			Assert.True(Jest(s, "Zwykla") && Jest(s, "AktywatorZapalony") && Jest(s, "PustePole;1;16"));
-			Assert.Equal("AktywatorZapalony", Skrypt<Renderer>(s, "Aktywator/Beczka").material.name);
+			Assert.Equal("AktywatorZapalony", Skrypt<Renderer>(s, "Aktywator/0").material.name);
 		}
 
 		[Fact]
@@ -224,8 +228,8 @@ namespace Testy
 		[Fact]
 		public void PauzaZatrzymujeCzasIPokazujeSkrzynkiICzas()
 		{
-			// Empty boxes of kinds 5 and 6 do not count; one of kind 0 that is the sixth piece does.
-			using var s = Graj(Poziom("0;0;0;2;1;30;1", "0;0;8;1", "0;12;10;1;5", "0;12;11;1;6", "1;2;12;1", "1;2;13;1", "0;12;14;1;0"));
+			// Empty boxes of kinds 5 and 6 and the crates that never break do not count; a box of kind 0 that is the sixth piece does.
+			using var s = Graj(Poziom("0;0;0;2;1;30;1", "0;0;8;1", "0;12;10;1;5", "0;12;11;1;6", "1;2;12;1", "1;2;13;1", "0;12;14;1;0", "0;6;16;1", "0;10;17;1", "0;11;18;1"));
 			s.Wykonaj("frames 48", "key Escape", "frames 10");
 			Assert.Equal(0, Time.timeScale);
 			Assert.Equal(new[] { "0/2", "00:00:97" }, s.Znajdz("Kamera/UI/Pauza").GetComponentsInChildren<Text>().Select(t => t.text));

@@ -42,7 +42,7 @@ namespace Testy
 				new[] { "0;0;0;0;1;40;1", "1;0;3;1;0;0;1", "1;0;5;1;0;0;1", "1;0;3;2;0;0;1", "1;0;5;2;0;0;1",
 					"1;8;4;1;0;0;1;1:2:2", "1;8;8;3;0;0;1;2:1:0", "1;8;12;3;0;0;1;2:0:0" },
 				// Floods from the level's start, one where the player stands.
-				new[] { "0;0;0;0;1;40;1", "1;8;0;1;0;0;1;0:1:0", "1;8;10;1;0;0;1;0:1:0" },
+				new[] { "0;0;0;0;1;40;1", "1;8;0;1;0;0;1;0:1:0", "1;8;10;1;0;0;1;0:1:0", "1;8;20;1;0;0;1;2:1:0" },
 				// A flood just outside the camera's view.
 				new[] { "0;0;0;0;1;40;1", "1;8;17;1;0;0;1;0:0:0" });
 			Graj(s, 0);
@@ -60,6 +60,7 @@ namespace Testy
 			s.Wykonaj("frames 110");
 			Assert.Equal("3", s.Znajdz("Kamera/HUD/Zycie").GetComponent<UnityEngine.UI.Text>().text);
 			Assert.Equal(2, Wszystkie<Woda>().Length);
+			Assert.Single(Wszystkie<WodaDynamiczna>());
 			Assert.All(Wszystkie<Woda>(), w => Assert.True(w.transform.localScale.y < 1.2f));
 
 			Graj(s, 2);

@@ -128,6 +128,8 @@ namespace UnityEngine.SceneManagement
 		static int? doWczytania;
 		/// <summary>The scene built last.</summary>
 		public static int aktywna { get; private set; } = -1;
+		/// <summary>How many scenes were built, a reload of the same one too.</summary>
+		public static int wczytania { get; private set; }
 
 		/// <summary>The host registers how each scene is built.</summary>
 		public static void Register(int buildIndex, Action budowa) => sceny[buildIndex] = budowa;
@@ -141,6 +143,7 @@ namespace UnityEngine.SceneManagement
 			doWczytania = null;
 			Petla.Wyczysc();
 			aktywna = n;
+			wczytania++;
 			if (sceny.TryGetValue(n, out var budowa)) budowa();
 			else Debug.LogError("Scene " + n + " couldn't be loaded because it has not been added to the build settings");
 		}

@@ -16,6 +16,13 @@ namespace UnityEngine.UI
 
 	public class InputField : Behaviour
 	{
-		public string text = "";
+		[SerializeField] string wartosc = "";
+		/// <summary>The Text that shows the field's value.</summary>
+		public Text textComponent;
+		public string text
+		{
+			get => wartosc;
+			set { wartosc = value; if (textComponent) textComponent.text = value; }
+		}
 	}
 }
