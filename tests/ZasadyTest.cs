@@ -10,7 +10,7 @@ namespace Testy
 		[Fact]
 		public void CzasGryWMinutachIZPowrotem()
 		{
-			var panel = new UnityEngine.GameObject().AddComponent<Panel>();
+			var panel = new Panel();
 			Assert.Equal(new[] { "01", "15", "50" }, panel.PrzeliczNaMinuty(75.5f));
 			Assert.Equal(new[] { "00", "00", "00" }, panel.PrzeliczNaMinuty(0));
 			Assert.Equal(75.5f, panel.PrzeliczNaDziesietne(new[] { 1, 15, 50 }), 3);
