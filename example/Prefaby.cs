@@ -33,8 +33,7 @@ namespace Przyklad
 				Resources.Register(obiekty, () =>
 				{
 					// Three renderers in all (WodaPoziomowa keeps three), one on the root, where the flood hears OnBecameVisible.
-					GameObject g = Kawalek("Woda", 8, 1, 1, "Woda");
-					g.GetComponent<BoxCollider2D>().isTrigger = true;
+					GameObject g = Wyzwalacz(Kawalek("Woda", 8, 1, 1, "Woda"));
 					g.AddComponent<MeshRenderer>().sharedMaterial = Budowa.Material("Woda", Color.blue);
 					Budowa.Wyglad("Powierzchnia", g.transform, Color.blue);
 					Budowa.Obiekt("Piana", g.transform);
@@ -71,11 +70,10 @@ namespace Przyklad
 				Resources.Register(wrogowie, () =>
 				{
 					// Its box is a trigger, so its own ray down to the ground passes through it.
-					GameObject g = Wrog("Pajak", 0, "Chod", "Obnizanie", "Dol", "Podwyzszanie");
-					g.GetComponent<BoxCollider2D>().isTrigger = true;
+					GameObject g = Wyzwalacz(Wrog("Pajak", 0, "Chod", "Obnizanie", "Dol", "Podwyzszanie"));
 					Pajak p = g.AddComponent<Pajak>();
 					p.predkosc = 0.1f;
-					p.pajeczyna = Budowa.Wyglad("Pajeczyna", g.transform, Color.white, 0.01f, 0.01f).transform;
+					p.pajeczyna = Budowa.Wyglad("Pajeczyna", g.transform, Color.white).transform;
 					p.pajeczyna.localScale = Vector3.one * 100;
 					return g;
 				});
@@ -125,7 +123,7 @@ namespace Przyklad
 			if (nazwa != "PustePole") g.AddComponent<Beczka>();
 			if (nazwa == "Zmienna") g.transform.GetChild(0).gameObject.AddComponent<BeczkaSpecjalna>();
 			// A saved prefab's array is empty, not null: an activator with no links creates nothing.
-			if (nazwa == "Aktywator") g.AddComponent<Aktywator>().tablica = new string[0];
+			if (nazwa == "Aktywator") g.AddComponent<Aktywator>();
 			return g;
 		}
 

@@ -354,9 +354,9 @@ public class Panel : MonoBehaviour {
 			
 		}
 		
-		// Floods are reset by destroying every live one and cloning a fresh copy from each inactive
-		// template; the old template is swapped for the new inactive copy.
-		if(wodaLista.Count > 0) foreach(GameObject obiekt in GameObject.FindGameObjectsWithTag ("Woda")){
+		// Floods are reset by destroying every live one; each inactive template is then switched on
+		// in its place, and a fresh inactive copy of it is kept as the next template.
+		foreach(GameObject obiekt in GameObject.FindGameObjectsWithTag ("Woda")){
 			if(obiekt.GetComponent (typeof(Woda))) Destroy (obiekt.gameObject);
 		}
 		for(int i = 0; i < wodaLista.Count; i++){

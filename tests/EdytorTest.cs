@@ -251,10 +251,8 @@ namespace Testy
 		[Fact]
 		public void ZapisDopisujePoziomGraIWychodzi()
 		{
-			// A new user: the account (and the tutorial), then, started again, a new level of the editor's campaign.
-			var n = new Sesja();
-			n.Wykonaj("frames 1", "text Menu/0/NazwaKonta/Nazwa Gracz", "call Menu NoweKonto Menu/0/NazwaKonta/Nazwa", "frames 1");
-			using var s = new Sesja(folder: n.Folder);
+			// A new level of the editor's campaign.
+			using var s = new Sesja(przygotuj: f => Przygotuj(f));
 			s.Wykonaj("frames 1", "call Menu RodzajKampania Menu/0/Glowne/Edytor", "frames 1", "call Menu EdycjaMapa", "frames 1");
 			Assert.Contains("scene 1", s.Wykonaj("call Menu WyborSwiata Menu/0/SwiatEdytor/Las", "frames 2"));
 			Postaw(s, 1, 0, 0, -1);

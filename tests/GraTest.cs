@@ -13,7 +13,7 @@ namespace Testy
 		const string Wygrana = "Kamera/UI/Wygrana/Klejnoty/";
 
 		/// <summary>A level file: the settings, the pieces ("table;index;x;y[;options[;links]]", numbered from 0), ground from -5 to 40.</summary>
-		static string Poziom(string ustawienia, params string[] kawalki)
+		internal static string Poziom(string ustawienia, params string[] kawalki)
 		{
 			var linie = kawalki.Select(k => string.Join(";", k.Split(';').Take(4)) + ";0;0;1" + string.Concat(k.Split(';').Skip(4).Select(o => ";" + o)))
 				.Concat(Enumerable.Range(-5, 46).Select(x => "1;0;" + x + ";0;0;0;1")).ToList();
@@ -21,7 +21,7 @@ namespace Testy
 		}
 
 		/// <summary>A returning user opens the pack "1" holding the level and starts it from its tile; the menu commands come first.</summary>
-		static Sesja Graj(string poziom, string postep = "0;4;0", params string[] wMenu)
+		internal static Sesja Graj(string poziom, string postep = "0;4;0", params string[] wMenu)
 		{
 			var s = new Sesja(przygotuj: f =>
 			{
@@ -83,10 +83,7 @@ namespace Testy
 			Assert.Equal(3.3f, Poz(s, "Gracz").y, 2);
 			s.Wykonaj("axis Horizontal 1", "frames 50", "axis Horizontal 0", "button Attack", "frames 2", "axis Horizontal 1", "frames 20", "axis Horizontal 0");
 			Assert.True(Poz(s, "Skrzynia").x > 7);
-			// Standing on a lift the player rides it; on a trapdoor it falls with it.
-			using var s2 = Graj(Poziom("0;0;0;20;4;30;1", "1;5;20;1;2:8:20:5"));
-			s2.Wykonaj("frames 60");
-			Assert.Equal(5.5f, Poz(s2, "Winda/Gracz").y, 1);
+			// On a trapdoor the player falls with it (riding a lift: KlasyTest).
 			using var s3 = Graj(Poziom("0;0;0;20;5;30;1", "1;4;20;3"));
 			s3.Wykonaj("frames 100");
 			Assert.Equal(1, Poz(s3, "Gracz").y, 2);

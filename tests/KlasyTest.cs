@@ -1,74 +1,52 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
+using static Testy.GraTest;
 
 namespace Testy
 {
-	/// <summary>The scripts on the game's pieces (G5, G6), in levels of a pack the test writes, loaded as the menu does.</summary>
+	/// <summary>The scripts on the game's pieces (G5, G6), in levels the test writes, started from the menu.</summary>
 	public class KlasyTest
 	{
-		/// <summary>Pack "9" with these levels: each a header and its pieces, over ground from x -4 to 16.</summary>
-		static Sesja Paczka(params string[][] poziomy)
-		{
-			var s = new Sesja();
-			s.Wykonaj("frames 1");
-			File.WriteAllText(Path.Combine(s.Folder, "9.txt"), "Klasy\nTest\n0;4;0" + string.Concat(poziomy.Select(p => "\n0;0;0;0;10000")));
-			for (int i = 0; i < poziomy.Length; i++)
-			{
-				var kawalki = Enumerable.Range(-4, 21).Select(x => "1;0;" + x + ";0;0;0;1").Concat(poziomy[i].Skip(1)).ToList();
-				File.WriteAllText(Path.Combine(s.Folder, "9-" + i + ".txt"), poziomy[i][0] + "\n" + kawalki.Count + "\n" + string.Join("\n", kawalki) + "\n-10;70;0;10");
-			}
-			return s;
-		}
-
-		static void Graj(Sesja s, int poziom)
-		{
-			MenuGlowne.idPliku = "9";
-			MenuGlowne.numerPliku = poziom;
-			SceneManager.LoadScene(2);
-			s.Wykonaj("frames 2");
-		}
-
 		static T[] Wszystkie<T>() where T : Object => (T[])Object.FindObjectsOfType(typeof(T));
 		static Transform Gracz => Wszystkie<Gracz>()[0].transform;
+		static string Zycie(Sesja s) => s.Znajdz("Kamera/HUD/Zycie").GetComponent<Text>().text;
 
 		[Fact]
 		public void WodaPlyniePoziomamiIWzbieraNadGlowe()
 		{
-			using var s = Paczka(
-				// A pit two levels deep at x 4, its water given two levels; water flowing right at x 8 and left at x 12.
-				new[] { "0;0;0;0;1;40;1", "1;0;3;1;0;0;1", "1;0;5;1;0;0;1", "1;0;3;2;0;0;1", "1;0;5;2;0;0;1",
-					"1;8;4;1;0;0;1;1:2:2", "1;8;8;3;0;0;1;2:1:0", "1;8;12;3;0;0;1;2:0:0" },
-				// Floods from the level's start, one where the player stands.
-				new[] { "0;0;0;0;1;40;1", "1;8;0;1;0;0;1;0:1:0", "1;8;10;1;0;0;1;0:1:0", "1;8;20;1;0;0;1;2:1:0" },
-				// A flood just outside the camera's view.
-				new[] { "0;0;0;0;1;40;1", "1;8;17;1;0;0;1;0:0:0" });
-			Graj(s, 0);
-			s.Wykonaj("frames 60");
-			var plynace = Wszystkie<WodaDynamiczna>().OrderBy(w => w.prawo).Select(w => w.transform.position.x).ToArray();
-			Assert.True(plynace[0] < 10 && plynace[1] > 10, string.Join(" ", plynace));
-			Assert.Contains(Wszystkie<WodaPoziomowa>(), w => w.transform.position == new Vector3(4, 2));
-
-			Graj(s, 1);
-			Woda powodz = Wszystkie<Woda>().Single(w => w.transform.position.x == 0);
-			s.Wykonaj("frames 50");
-			Assert.True(powodz.transform.localScale.y > 1.4f);
-			Assert.Equal("4", s.Znajdz("Kamera/HUD/Zycie").GetComponent<UnityEngine.UI.Text>().text);
-			// Over the head it costs a life, and the respawn brings back each flood fresh.
-			s.Wykonaj("frames 110");
-			Assert.Equal("3", s.Znajdz("Kamera/HUD/Zycie").GetComponent<UnityEngine.UI.Text>().text);
-			Assert.Equal(2, Wszystkie<Woda>().Length);
-			Assert.Single(Wszystkie<WodaDynamiczna>());
-			Assert.All(Wszystkie<Woda>(), w => Assert.True(w.transform.localScale.y < 1.2f));
-
-			Graj(s, 2);
-			powodz = Wszystkie<Woda>().Single();
-			s.Wykonaj("frames 30");
-			Assert.Equal(1f, powodz.transform.localScale.y);
-			s.Wykonaj("axis Horizontal 1", "frames 25", "axis Horizontal 0", "frames 30");
-			Assert.True(powodz.transform.localScale.y > 1.2f);
+			// A pit two levels deep at x 4, its water given two levels; water flowing right at x 8 and left at x 12.
+			using (var s = Graj(Poziom("0;0;0;0;1;40;1", "1;0;3;1", "1;0;5;1", "1;0;3;2", "1;0;5;2", "1;8;4;1;1:2:2", "1;8;8;3;2:1:0", "1;8;12;3;2:0:0")))
+			{
+				s.Wykonaj("frames 60");
+				var plynace = Wszystkie<WodaDynamiczna>().OrderBy(w => w.prawo).Select(w => w.transform.position.x).ToArray();
+				Assert.True(plynace[0] < 10 && plynace[1] > 10, string.Join(" ", plynace));
+				Assert.Contains(Wszystkie<WodaPoziomowa>(), w => w.transform.position == new Vector3(4, 2));
+			}
+			// Floods from the level's start, one where the player stands, beside flowing water.
+			using (var s = Graj(Poziom("0;0;0;0;1;40;1", "1;8;0;1;0:1:0", "1;8;10;1;0:1:0", "1;8;20;1;2:1:0")))
+			{
+				Woda powodz = Wszystkie<Woda>().Single(w => w.transform.position.x == 0);
+				s.Wykonaj("frames 50");
+				Assert.True(powodz.transform.localScale.y > 1.4f);
+				Assert.Equal("4", Zycie(s));
+				// Over the head it costs a life, and the respawn brings back each flood fresh and leaves the other water.
+				s.Wykonaj("frames 110");
+				Assert.Equal("3", Zycie(s));
+				Assert.Equal(2, Wszystkie<Woda>().Length);
+				Assert.All(Wszystkie<Woda>(), w => Assert.True(w.transform.localScale.y < 1.2f));
+				Assert.Single(Wszystkie<WodaDynamiczna>());
+			}
+			// A flood just outside the camera's view rises once the player walks it into view.
+			using (var s = Graj(Poziom("0;0;0;0;1;40;1", "1;8;17;1;0:0:0")))
+			{
+				Woda powodz = Wszystkie<Woda>().Single();
+				s.Wykonaj("frames 30");
+				Assert.Equal(1f, powodz.transform.localScale.y);
+				s.Wykonaj("axis Horizontal 1", "frames 25", "axis Horizontal 0", "frames 30");
+				Assert.True(powodz.transform.localScale.y > 1.2f);
+			}
 		}
 
 		[Fact]
@@ -76,8 +54,7 @@ namespace Testy
 		{
 			// The dark world: the player starts on a lift going up to (-5, 5), beside a crank with range 5 and
 			// platforms 4 and 8 units from it.
-			using var s = Paczka(new[] { "1;0;0;-5;2;40;1;", "1;5;-5;1;0;0;1;2:8:-5:5", "1;7;-6;5;0;0;1;4:5", "1;6;-2;5;0;0;1;2", "1;6;2;5;0;0;1;2" });
-			Graj(s, 0);
+			using var s = Graj(Poziom("1;0;0;-5;2;40;1;", "1;5;-5;1;2:8:-5:5", "1;7;-6;5;4:5", "1;6;-2;5;2", "1;6;2;5;2"));
 			Transform winda = Wszystkie<Winda>()[0].transform;
 			Swietlik swietlik = Wszystkie<Swietlik>().Single();
 			Transform Platforma(float x) => Wszystkie<Dynamiczny>().Single(d => d.transform.position.x == x).transform;

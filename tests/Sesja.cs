@@ -11,6 +11,7 @@ namespace Testy
 	public sealed class Sesja : IDisposable
 	{
 		public readonly string Folder;
+		readonly bool urzadzenie;
 		readonly StringWriter wyjscie = new StringWriter();
 		static readonly (FieldInfo, object)[] pierwsze = typeof(MenuGlowne).Assembly.GetTypes()
 			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -18,10 +19,12 @@ namespace Testy
 
 		public Sesja(bool urzadzenie = false, string folder = null, Action<string> przygotuj = null)
 		{
+			this.urzadzenie = urzadzenie;
 			Folder = folder ?? Path.Combine(Path.GetTempPath(), "gra-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
 			przygotuj?.Invoke(Folder);
-			// A new process has fresh static fields: the scripts' are set back to their first values.
+			// A new process starts with no scene and no input held, and the scripts' static fields at their first values.
+			Petla.Koniec();
 			foreach (var (f, v) in pierwsze) f.SetValue(null, v is Array a ? a.Clone() : v);
 			Gospodarz.Wyjscie = wyjscie;
 			Gospodarz.Start(Folder, urzadzenie);
@@ -42,6 +45,8 @@ namespace Testy
 		{
 			Directory.SetCurrentDirectory(Path.GetTempPath());
 			try { Directory.Delete(Folder, true); } catch (IOException) { }
+			// A phone keeps its maps in the app's files folder, which the host made.
+			if (urzadzenie) Directory.Delete("/data/data/com.ExampleDev.CFA", true);
 		}
 	}
 }

@@ -13,23 +13,25 @@ namespace UnityEngine
 		public static implicit operator bool(AnimationState s) => s != null;
 	}
 
-	public class Animation : Behaviour
+	public class Animation : Component
 	{
-		[SerializeField] string[] nazwy = new string[0];
-		[SerializeField] float[] dlugosci = new float[0];
-		[SerializeField] bool[] petle = new bool[0];
+		struct Klip
+		{
+			public string nazwa;
+			public float dlugosc;
+			public bool petla;
+		}
+		[SerializeField] Klip[] klipy = new Klip[0];
 		List<AnimationState> stany;
 
 		/// <summary>The host declares the clips that a model has, with their lengths.</summary>
 		public void AddClip(string name, float length, bool loop)
 		{
-			nazwy = nazwy.Append(name).ToArray();
-			dlugosci = dlugosci.Append(length).ToArray();
-			petle = petle.Append(loop).ToArray();
+			klipy = klipy.Append(new Klip { nazwa = name, dlugosc = length, petla = loop }).ToArray();
 			stany = null;
 		}
 
-		List<AnimationState> Stany => stany ?? (stany = nazwy.Select((n, i) => new AnimationState { name = n, length = dlugosci[i], loop = petle[i] }).ToList());
+		List<AnimationState> Stany => stany ?? (stany = klipy.Select(k => new AnimationState { name = k.nazwa, length = k.dlugosc, loop = k.petla }).ToList());
 
 		/// <summary>The clip's state, or null for a clip the model lacks.</summary>
 		public AnimationState this[string name] => Stany.FirstOrDefault(k => k.name == name);
@@ -53,8 +55,7 @@ namespace UnityEngine
 		internal static void Krok()
 		{
 			foreach (var a in Scena.Aktywne<Animation>())
-				if (a.enabled)
-					foreach (var k in a.Stany.Where(k => k.enabled))
+				foreach (var k in a.Stany.Where(k => k.enabled))
 					{
 						k.time += Time.deltaTime * k.speed;
 						if (!k.loop && k.time >= k.length) { k.enabled = false; k.time = 0; }

@@ -59,15 +59,14 @@ namespace UnityEngine
 				Bounds b = r.bounds;
 				if (b.max.x < p.x - w || b.min.x > p.x + w || b.max.y < p.y - h || b.min.y > p.y + h) continue;
 				r.widoczny = true;
-				foreach (var m in r.gameObject.komponenty.OfType<MonoBehaviour>().ToList())
-					if (m && m.wlaczony) m.Wywolaj("OnBecameVisible");
+				r.gameObject.Wyslij("OnBecameVisible");
 			}
 		}
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
-	public class Light : Behaviour
+	public class Light : Component
 	{
 		public Color color = Color.white;
 	}
@@ -87,14 +86,14 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	public class AudioSource : Behaviour
+	public class AudioSource : Component
 	{
 		public AudioClip clip;
 		public void Play() { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 
-	public class Camera : Behaviour
+	public class Camera : Component
 	{
 		public float aspect = 16f / 9;
 		public bool orthographic = true;
@@ -103,7 +102,7 @@ namespace UnityEngine
 
 		/// <summary>The active camera tagged MainCamera.</summary>
 		public static Camera main => allCameras.FirstOrDefault(c => c.tag == "MainCamera");
-		public static Camera[] allCameras => Scena.Aktywne<Camera>().Where(c => c && c.enabled).ToArray();
+		public static Camera[] allCameras => Scena.Aktywne<Camera>().ToArray();
 
 		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
 		public Vector3 ScreenToWorldPoint(Vector3 p)

@@ -52,6 +52,15 @@ namespace UnityEngine
 		public static int touchCount => dotyki.Count;
 		public static Touch GetTouch(int index) => dotyki[index];
 
+		internal static void Wyczysc()
+		{
+			trzymane.Clear();
+			osie.Clear();
+			mysz = false;
+			dotyki.Clear();
+			KoniecKlatki();
+		}
+
 		/// <summary>What lasts one frame ends with it: a touch that ended goes, one that began stays still.</summary>
 		internal static void KoniecKlatki()
 		{

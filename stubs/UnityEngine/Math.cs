@@ -177,9 +177,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random los = new System.Random();
-		/// <summary>Lets a host or a test repeat a run.</summary>
-		public static void InitState(int seed) => los = new System.Random(seed);
+		static readonly System.Random los = new System.Random();
 		public static int Range(int min, int max) => max <= min ? min : los.Next(min, max);
 		public static float Range(float min, float max) => min + (float)los.NextDouble() * (max - min);
 		public static float value => (float)los.NextDouble();

@@ -23,13 +23,14 @@ namespace UnityEngine
 		internal IEnumerator przebieg;
 		internal object czekanie;
 		internal float doCzasu;
+		internal int klatka;
 		internal bool skonczona;
 	}
 
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		static readonly Dictionary<(Type, string), MethodInfo> metody = new Dictionary<(Type, string), MethodInfo>();
-		internal bool obudzony, wystartowany, wlaczony;
+		internal bool wystartowany, wlaczony;
 
 		internal static MethodInfo Metoda(Type typ, string nazwa)
 		{
@@ -58,7 +59,6 @@ namespace UnityEngine
 		internal void Wlacz()
 		{
 			if (wlaczony || zniszczony) return;
-			if (!obudzony) { obudzony = true; Wywolaj("Awake"); }
 			wlaczony = true;
 			Petla.Skrypty.Add(this);
 			Wywolaj("OnEnable");

@@ -74,7 +74,7 @@ namespace UnityEngine
 
 		static GameObject KopiujDrzewo(GameObject zrodlo, Transform rodzic, Dictionary<Object, Object> mapa)
 		{
-			var g = new GameObject(zrodlo.name, false);
+			var g = new GameObject(zrodlo.name);
 			g.tag = zrodlo.tag;
 			g.layer = zrodlo.layer;
 			g.aktywny = zrodlo.aktywny;
@@ -83,8 +83,9 @@ namespace UnityEngine
 			Transform t = g.transform, z = zrodlo.transform;
 			t.rodzic = rodzic;
 			rodzic?.dzieci.Add(t);
-			t.localPosition = z.localPosition;
-			t.localRotation = z.localRotation;
+			// The clone's root stands where the original stands in the world.
+			t.localPosition = rodzic == null ? z.position : z.localPosition;
+			t.localRotation = rodzic == null ? z.rotation : z.localRotation;
 			t.localScale = z.localScale;
 			foreach (Component c in zrodlo.komponenty)
 				if (!(c is Transform) && c)
@@ -106,7 +107,11 @@ namespace UnityEngine
 					if (f.IsNotSerialized || f.IsInitOnly) continue;
 					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (!Serializowalny(f.FieldType)) continue;
-					f.SetValue(d, Mapuj(f.GetValue(z), mapa));
+					object v = f.GetValue(z);
+					// A serialized array or list is never null, as after Unity's serialization.
+					if (v == null && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType))
+						v = f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType);
+					f.SetValue(d, Mapuj(v, mapa));
 				}
 		}
 
@@ -148,8 +153,7 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string name, bool uruchom)
+		public GameObject(string name)
 		{
 			this.name = name;
 			wScenie = !Resources.tworzeniePrefabow;
@@ -161,7 +165,7 @@ namespace UnityEngine
 		public string tag
 		{
 			get => znacznik;
-			set { if (value != "Untagged" && !Scena.Znaczniki.Contains(value)) Scena.Znaczniki.Add(value); znacznik = value; }
+			set => znacznik = value;
 		}
 		public bool activeSelf => aktywny;
 		public bool activeInHierarchy => aktywny && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -184,7 +188,7 @@ namespace UnityEngine
 				foreach (GameObject g in poprzednio) g.Wylacz();
 		}
 
-		/// <summary>Awake and OnEnable for the scripts of an object that now runs; Start is queued.</summary>
+		/// <summary>OnEnable for the scripts of an object that now runs; Start is queued.</summary>
 		internal void Uruchom()
 		{
 			if (!Dziala) return;
@@ -229,15 +233,21 @@ namespace UnityEngine
 		/// <summary>Calls the named method on each script of the object; with no receiver it logs an error, as Unity does.</summary>
 		public void SendMessage(string methodName, object value = null)
 		{
+			if (!Wyslij(methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		/// <summary>Calls the message on each running script of the object; false when none has it.</summary>
+		internal bool Wyslij(string wiadomosc, object argument = null)
+		{
 			bool odebrano = false;
 			foreach (var m in komponenty.OfType<MonoBehaviour>().ToList())
-				if (m && m.Wywolaj(methodName, value)) odebrano = true;
-			if (!odebrano) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				if (m && m.wlaczony && m.Wywolaj(wiadomosc, argument)) odebrano = true;
+			return odebrano;
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			Scena.Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy && g.tag == tag).ToArray();
+			Scena.Obiekty.Where(g => g.Dziala && g.tag == tag).ToArray();
 	}
 
 	public class Component : Object
@@ -256,10 +266,5 @@ namespace UnityEngine
 		public Component GetComponentInParent(Type type) => gameObject.GetComponentInParent(type);
 		public T[] GetComponents<T>() where T : Component => gameObject.GetComponents<T>();
 		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
-	}
-
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
 	}
 }

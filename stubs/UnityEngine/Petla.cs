@@ -9,9 +9,8 @@ namespace UnityEngine
 	static class Scena
 	{
 		internal static readonly List<GameObject> Obiekty = new List<GameObject>();
-		internal static readonly List<string> Znaczniki = new List<string>();
 		/// <summary>The components of a kind on the active objects of the scene.</summary>
-		internal static List<T> Aktywne<T>() => Obiekty.Where(g => g.wScenie && g && g.activeInHierarchy).SelectMany(g => g.komponenty.OfType<T>()).ToList();
+		internal static List<T> Aktywne<T>() => Obiekty.Where(g => g.Dziala).SelectMany(g => g.komponenty.OfType<T>()).ToList();
 	}
 
 	/// <summary>The host's handle on the loop: it runs frames one by one.</summary>
@@ -41,7 +40,7 @@ namespace UnityEngine
 				Starty();
 			}
 			Wyslij("Update");
-			Wznow(k => k.czekanie == null || k.czekanie is WaitForSeconds && Time.time >= k.doCzasu - 1e-4f);
+			Wznow(k => k.czekanie == null && k.klatka < Klatki || k.czekanie is WaitForSeconds && Time.time >= k.doCzasu - 1e-4f);
 			Animation.Krok();
 			Wyslij("LateUpdate");
 			Renderer.Widocznosc();
@@ -58,7 +57,7 @@ namespace UnityEngine
 			{
 				dalej = false;
 				foreach (var m in Skrypty.ToList())
-					if (!m.wystartowany && m.wlaczony && m.enabled && m.gameObject.Dziala)
+					if (!m.wystartowany && m.wlaczony && m.gameObject.Dziala)
 					{
 						m.wystartowany = dalej = true;
 						m.Wywolaj("Start");
@@ -69,7 +68,7 @@ namespace UnityEngine
 		static void Wyslij(string wiadomosc)
 		{
 			foreach (var m in Skrypty.ToList())
-				if (m.wystartowany && m.wlaczony && m.enabled && m) m.Wywolaj(wiadomosc);
+				if (m.wystartowany && m.wlaczony && m) m.Wywolaj(wiadomosc);
 		}
 
 		internal static Coroutine Uruchom(MonoBehaviour m, IEnumerator e, string nazwa)
@@ -91,6 +90,7 @@ namespace UnityEngine
 			{
 				if (!k.przebieg.MoveNext()) { k.skonczona = true; return; }
 				k.czekanie = k.przebieg.Current;
+				k.klatka = Klatki;
 				if (k.czekanie is WaitForSeconds w) k.doCzasu = Time.time + w.sekundy;
 			}
 			catch (Exception ex)
@@ -155,6 +155,13 @@ namespace UnityEngine
 				c.gameObject.komponenty.Remove(c);
 			}
 			else obj.zniszczony = true;
+		}
+
+		/// <summary>The end of a run: every object of the scene goes, and the input that was held.</summary>
+		public static void Koniec()
+		{
+			Wyczysc();
+			Input.Wyczysc();
 		}
 
 		/// <summary>Destroys every object of the scene, as a scene change does.</summary>

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Collider2D : Behaviour
+	public class Collider2D : Component
 	{
 		public bool isTrigger;
 		internal virtual (Vector2 min, Vector2 max) Pudelko() => (transform.position, transform.position);
@@ -17,7 +17,7 @@ namespace UnityEngine
 				return new Bounds((Vector3)((a + b) / 2) + new Vector3(0, 0, transform.position.z), (Vector3)(b - a));
 			}
 		}
-		internal bool Liczy => Zyje && enabled && gameObject.wScenie && gameObject.activeInHierarchy;
+		internal bool Liczy => Zyje && gameObject.Dziala;
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -38,7 +38,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point;
-		public float distance;
 		public Transform transform => collider ? collider.transform : null;
 		public static implicit operator bool(RaycastHit2D h) => h.collider;
 	}
@@ -72,7 +71,7 @@ namespace UnityEngine
 			else { pominiete.Remove((layer1, layer2)); pominiete.Remove((layer2, layer1)); }
 		}
 
-		static IEnumerable<Collider2D> Wszystkie() => Scena.Aktywne<Collider2D>().Where(c => c.Liczy);
+		static List<Collider2D> Wszystkie() => Scena.Aktywne<Collider2D>();
 
 		static IEnumerable<Collider2D> Zapytanie(int mask) =>
 			Wszystkie().Where(c => (mask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
@@ -107,7 +106,7 @@ namespace UnityEngine
 				if (wynik.collider == null || t0 < najblizej)
 				{
 					najblizej = t0;
-					wynik = new RaycastHit2D { collider = c, distance = t0, point = origin + d * t0 };
+					wynik = new RaycastHit2D { collider = c, point = origin + d * t0 };
 				}
 			}
 			return wynik;
@@ -128,14 +127,15 @@ namespace UnityEngine
 		/// <summary>One fixed step: gravity, movement stopped by solid colliders, then the contacts that began.</summary>
 		internal static void Krok()
 		{
-			var wszystkie = Wszystkie().ToList();
+			var wszystkie = Wszystkie();
+			// The body that moves each collider, if any.
+			var ciala = wszystkie.ToDictionary(c => c, c => (Rigidbody2D)c.transform.GetComponentInParent(typeof(Rigidbody2D)));
 			float dt = Time.fixedDeltaTime;
 			foreach (var cialo in Scena.Aktywne<Rigidbody2D>())
 			{
-				if (!cialo) continue;
 				cialo.velocity += gravity * dt;
-				var wlasne = cialo.GetComponentsInChildren<Collider2D>().Where(c => !c.isTrigger && c.Liczy).ToList();
-				var inne = wszystkie.Where(c => !c.isTrigger && c.transform.GetComponentInParent(typeof(Rigidbody2D)) != cialo).ToList();
+				var wlasne = wszystkie.Where(c => !c.isTrigger && ciala[c] == cialo).ToList();
+				var inne = wszystkie.Where(c => !c.isTrigger && ciala[c] != cialo).ToList();
 				Przesun(cialo, wlasne, inne, new Vector2(cialo.velocity.x * dt, 0), 0);
 				// Resting on something, friction (the default material's 0.4) slows the sliding: a pushed crate stops.
 				if (Przesun(cialo, wlasne, inne, new Vector2(0, cialo.velocity.y * dt), 1))
@@ -143,39 +143,33 @@ namespace UnityEngine
 			}
 			var nowe = new HashSet<(int, int)>();
 			var zdarzenia = new List<(Collider2D, Collider2D)>();
-			foreach (var cialo in Scena.Aktywne<Rigidbody2D>())
-				foreach (var a in cialo.GetComponentsInChildren<Collider2D>().Where(c => c.Liczy))
-					foreach (var b in wszystkie)
-					{
-						if (!b.Liczy || b.transform.GetComponentInParent(typeof(Rigidbody2D)) == cialo) continue;
-						if (!a.isTrigger && !b.isTrigger && !Zderzaja(a, b)) continue;
-						var pa = a.Pudelko();
-						if (!Nachodzi(b.Pudelko(), pa.min - Vector2.one * 0.01f, pa.max + Vector2.one * 0.01f)) continue;
-						var klucz = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
-						if (nowe.Add(klucz) && !styki.Contains(klucz)) zdarzenia.Add((a, b));
-					}
+			foreach (var a in wszystkie.Where(c => ciala[c] != null))
+				foreach (var b in wszystkie)
+				{
+					if (ciala[b] == ciala[a]) continue;
+					if (!a.isTrigger && !b.isTrigger && !Zderzaja(a, b)) continue;
+					var pa = a.Pudelko();
+					if (!Nachodzi(b.Pudelko(), pa.min - Vector2.one * 0.01f, pa.max + Vector2.one * 0.01f)) continue;
+					var klucz = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
+					if (nowe.Add(klucz) && !styki.Contains(klucz)) zdarzenia.Add((a, b));
+				}
 			styki = nowe;
 			foreach (var (a, b) in zdarzenia)
 			{
 				if (!a.Liczy || !b.Liczy) continue;
 				if (a.isTrigger || b.isTrigger)
 				{
-					Powiadom(a.gameObject, "OnTriggerEnter2D", b);
-					Powiadom(b.gameObject, "OnTriggerEnter2D", a);
+					a.gameObject.Wyslij("OnTriggerEnter2D", b);
+					b.gameObject.Wyslij("OnTriggerEnter2D", a);
 				}
 				else
 				{
-					Powiadom(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b });
-					Powiadom(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a });
+					a.gameObject.Wyslij("OnCollisionEnter2D", new Collision2D { collider = b });
+					b.gameObject.Wyslij("OnCollisionEnter2D", new Collision2D { collider = a });
 				}
 			}
 		}
 
-		static void Powiadom(GameObject g, string wiadomosc, object arg)
-		{
-			foreach (var m in g.komponenty.OfType<MonoBehaviour>().ToList())
-				if (m && m.wlaczony) m.Wywolaj(wiadomosc, arg);
-		}
 
 		/// <summary>Moves the body along one axis and pushes it back out of whatever solid box it entered; true when pushed up, resting on one.</summary>
 		static bool Przesun(Rigidbody2D cialo, List<Collider2D> wlasne, List<Collider2D> inne, Vector2 ruch, int os)
@@ -185,7 +179,7 @@ namespace UnityEngine
 			foreach (var w in wlasne)
 				foreach (var c in inne)
 				{
-					if (!c.Liczy || !Zderzaja(w, c)) continue;
+					if (!Zderzaja(w, c)) continue;
 					var a = w.Pudelko();
 					var b = c.Pudelko();
 					float nx = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x);

@@ -1,7 +1,7 @@
 // A plain stand-in for Unity's engine: the UI elements that the scripts read and set.
 namespace UnityEngine.UI
 {
-	public class Graphic : Behaviour
+	public class Graphic : Component
 	{
 		public Color color = Color.white;
 		public bool raycastTarget = true;
@@ -14,7 +14,7 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic { }
 
-	public class InputField : Behaviour
+	public class InputField : Component
 	{
 		[SerializeField] string wartosc = "";
 		/// <summary>The Text that shows the field's value.</summary>
