@@ -78,10 +78,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public float time { get; private set; }
-		public void Simulate(float t) => time += t;
-		public void Play() => isPlaying = true;
+		public void Simulate(float t) { }
+		public void Play() { }
 	}
 
 	public class AudioClip : Object { }
