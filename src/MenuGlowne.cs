@@ -135,11 +135,12 @@ public class MenuGlowne:MonoBehaviour{
 			RodzajKampania(transform.GetChild(0).GetChild(0).Find("Edytor"));
 		else if(!start){
 			NoweOkno(transform.GetChild(0).Find("NowaGra").gameObject);
-			// An id of "-1" reopens the campaign from the button inside NowaGra; any other id
-			// reopens that pack after returning from a level.
+			// An id of "-1" reopens the campaign from the button inside NowaGra; the tutorial's "-2"
+			// leaves NowaGra open with no campaign; any other id reopens that pack after returning
+			// from a level.
 			if(id=="-1")
 				RodzajKampania(transform.GetChild(0).Find("NowaGra").GetChild(0).GetChild(1));
-			else
+			else if(id!="-2")
 				RodzajKampania(tablica[int.Parse(id)]);
 		}
 		obiekt=transform.GetChild(0).Find("Opcje");

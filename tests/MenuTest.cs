@@ -172,6 +172,12 @@ namespace Testy
 			s2.Wykonaj("frames 1");
 			Assert.Equal(new[] { "On", "Off", "On" }, Enumerable.Range(0, 3).Select(i => Tekst(s2, "Menu/0/Opcje/" + i).text));
 			Assert.Equal(new[] { 1, 0, 1 }, Enumerable.Range(0, 3).Select(i => PlayerPrefs.GetInt(i + "Ustawienia")));
+			// Back from the tutorial the menu opens NowaGra, reopens no campaign and still shows each option.
+			s2.Wykonaj("call Menu NoweOkno Menu/0/Opcje", "call Menu Opcje Menu/0/Opcje/1", "key Escape", "frames 1", "call Menu Samouczek", "frames 3");
+			Assert.DoesNotContain("Exception", s2.Wykonaj("call Kamera ZaladujScene 0", "frames 2"));
+			Assert.True(Widac(s2, "Menu/0/NowaGra"));
+			Assert.False(Widac(s2, "Menu/0/Kampania"));
+			Assert.Equal(new[] { "On", "On", "On" }, Enumerable.Range(0, 3).Select(i => Tekst(s2, "Menu/0/Opcje/" + i).text));
 		}
 
 		[Fact]
