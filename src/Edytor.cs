@@ -530,7 +530,7 @@ public class Edytor : MonoBehaviour {
                     switch (wybor) {
                         case 0: {
                             obiekt.gameObject.AddComponent(typeof (Woda));
-                            if (tablica[0] == 1)
+                            if (tablica[1] == 1)
                                 obiekt.GetComponent<Woda>().start = true;
                             break;
                         }
@@ -542,7 +542,7 @@ public class Edytor : MonoBehaviour {
                         }
                         case 2: {
                             obiekt.gameObject.AddComponent(typeof (WodaDynamiczna));
-                            if (tablica[0] == 1)
+                            if (tablica[1] == 1)
                                 obiekt.GetComponent<WodaDynamiczna>().prawo = true;
                             break;
                         }

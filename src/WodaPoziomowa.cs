@@ -19,6 +19,8 @@ public class WodaPoziomowa : MonoBehaviour {
 	Material[] material;
 	int id;
 	WodaPoziomowa poprzedni;
+	// Children spawned and not yet sunk; the last one to sink starts this piece's own sinking.
+	int dzieci;
 	Vector2 pozycja;
 	int suma;
 
@@ -44,6 +46,7 @@ public class WodaPoziomowa : MonoBehaviour {
 		maska = GameObject.FindGameObjectWithTag ("MainCamera").GetComponent<Panel>().maska;
 		if (!SprawdzanieTerenu(transform.position)){
 			Destroy (gameObject);
+			return;
 		}
 		wlasnaLiczba = liczba;
 		pozycja = transform.position;
@@ -165,11 +168,12 @@ public class WodaPoziomowa : MonoBehaviour {
 		}
 
 		// Destroy takes effect at the end of the frame, so the call to poprzedni still runs and
-		// the sinking cascades down to the root.
+		// the sinking cascades down to the root once the last child of each level is gone.
 		if (id != 0){
 
 			Destroy (gameObject);
-			poprzedni.StartCoroutine("Zanurzenie", 50);
+			if (--poprzedni.dzieci == 0)
+				poprzedni.StartCoroutine("Zanurzenie", 50);
 		} else {
 
 			yield return new WaitForSeconds(przerwa);
@@ -233,6 +237,7 @@ public class WodaPoziomowa : MonoBehaviour {
 			yield return new WaitForFixedUpdate();
 		}
 
+		dzieci++;
 		GameObject obiekt = Instantiate (gameObject, punkt, Quaternion.identity) as GameObject;
 		obiekt.GetComponent<WodaPoziomowa>().Poczatek (this, maska, id+1, liczba);
 		obiekt.name = "Woda";

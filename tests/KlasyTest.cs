@@ -24,6 +24,12 @@ namespace Testy
 				Assert.True(plynace[0] < 10 && plynace[1] > 10, string.Join(" ", plynace));
 				Assert.Contains(Wszystkie<WodaPoziomowa>(), w => w.transform.position == new Vector3(4, 2));
 			}
+			// A pool under two separate gaps: a piece fills each, and after both sink the pool rises just once more.
+			using (var s = Graj(Poziom("0;0;0;0;1;40;1", "1;0;11;1", "1;0;17;1", "1;0;12;2", "1;0;14;2", "1;0;16;2", "1;8;14;1;1:2:1")))
+			{
+				var ile = Enumerable.Range(0, 40).Select(_ => { s.Wykonaj("frames 10"); return Wszystkie<WodaPoziomowa>().Length; }).ToList();
+				Assert.Equal(new[] { 1, 3, 1, 3, 1 }, ile.Where((n, i) => i == 0 || n != ile[i - 1]));
+			}
 			// Floods from the level's start, one where the player stands, beside flowing water.
 			using (var s = Graj(Poziom("0;0;0;0;1;40;1", "1;8;0;1;0:1:0", "1;8;10;1;0:1:0", "1;8;20;1;2:1:0")))
 			{
