@@ -363,10 +363,10 @@ public class Edytor : MonoBehaviour {
         else
             y = 2;
         GameObject flaga = null;
-        int brak = 0;
         for (; x < y; ) {
             // The area is shrunk by 5% so neighbours that only touch do not count as overlapping.
             Collider2D kolizja = Physics2D.OverlapArea(pozycja + aktywnyKolizja.min * 0.95f, pozycja + aktywnyKolizja.max * 0.95f, maska[x]);
+            int brak = 0;
             // An overlap blocks placement unless exactly one of the two pieces has '#' in its
             // name. Two plain pieces, or two '#' pieces, never stack.
             if (kolizja) {
