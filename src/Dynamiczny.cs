@@ -32,7 +32,7 @@ public class Dynamiczny : MonoBehaviour
 	public virtual IEnumerator Podnoszenie()
 	{
 		yield return new WaitForFixedUpdate();				//oczekiwanie na następny krok fizyki
-		for(; i>=0; )
+		for(; i>0; )
 		{
 			transform.position = Vector2.MoveTowards(transform.position, cel, 0.05f);
 			float wybor = dziecko.eulerAngles.y+1;

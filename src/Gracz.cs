@@ -147,7 +147,7 @@ public class Gracz : MonoBehaviour {
 			}
 			yield return new WaitForFixedUpdate();
 		}
-		if(skok){
+		if(skok && animacjaCzas==0){
 			Anime("Skok Start");
 			anime["Skok Start"].time=anime["Skok Start"].length;
 		}

@@ -214,14 +214,15 @@ public class Panel : MonoBehaviour {
 	
 	public void EdycjaCzasu(Text tekst){
 		
-		if(int.Parse (tekst.text) >= 60) ((InputField)tekst.transform.GetComponentInParent (typeof(InputField))).text = "59";
+		if(int.TryParse (tekst.text, out int wartosc) && wartosc >= 60) ((InputField)tekst.transform.GetComponentInParent (typeof(InputField))).text = "59";
 		
 	}
 	
 	public void ZapisywanieWygranaEdytor(){
 		
 		int[] czas = new int[3];
-		for(int i = 0; i < 3; i++) czas[i] = int.Parse (((InputField) wygranaEdytorObiekt.GetChild(i+1).GetComponent(typeof(InputField))).text);
+		// A cleared field counts as 0.
+		for(int i = 0; i < 3; i++) int.TryParse (((InputField) wygranaEdytorObiekt.GetChild(i+1).GetComponent(typeof(InputField))).text, out czas[i]);
 
 		StreamReader plik = File.OpenText (MenuGlowne.lokalizacja + MenuGlowne.idPliku + ".txt");
 		string[] tekst = plik.ReadToEnd ().Split ("\n"[0]);
@@ -567,11 +568,11 @@ public class Panel : MonoBehaviour {
 	
 	public IEnumerator OdliczanieTNT(Beczka beczka, Renderer render){
 		
-		// Three countdown materials at one second each; if the game is blocked the crate is reset
-		// to etapTNT[3] and made breakable again.
+		// Three countdown materials at one second each; if the game is blocked a crate still standing
+		// is reset to etapTNT[3] and made breakable again.
 		for(int i = 0; i < 3; i++){
 			if(render == null || blokada){
-				if(blokada){
+				if(blokada && render != null){
 					render.material = etapTNT[3];
 					beczka.blokada = false;
 					beczka.tag = "Zniszczalne";
@@ -583,7 +584,7 @@ public class Panel : MonoBehaviour {
 		}
 		
 		if(render == null || blokada){
-			if(blokada){
+			if(blokada && render != null){
 				render.material = etapTNT[3];
 				beczka.blokada = false;
 				beczka.tag = "Zniszczalne";
@@ -725,7 +726,7 @@ public class Panel : MonoBehaviour {
 				if(tablica[4] <= 0 && refObiekt.name.Contains ("+")){
 					polozenia.Add(new Vector2(poz.x,poz.y));
 					foreach(Component boxCollider in refObiekt.GetComponentsInChildren(typeof(BoxCollider2D))){
-						Destroy((BoxCollider2D)refObiekt.GetComponentInChildren(typeof(BoxCollider2D)));
+						Destroy(boxCollider);
 					}
 				}
 				

@@ -16,7 +16,9 @@ public class Zaba : MonoBehaviour {
 	public void OnEnable(){
 
 		przerwa = false;
-		StartCoroutine(Akcja());
+		// A loop still waiting from before a disable would go on beside the new one.
+		StopCoroutine("Akcja");
+		StartCoroutine("Akcja");
 	}
 
 	public void OnDisable(){
