@@ -32,7 +32,7 @@ public class AI : MonoBehaviour
 
 	void Start ()
 	{
-		panel = (Panel) GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel));
+		panel = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Panel>();
 		Animation zwierze = GetComponentInChildren<Animation>();
 		if(zwierze["Chod"])
 			zwierze.Play("Chod");
@@ -163,7 +163,7 @@ public class AI : MonoBehaviour
 	
 	public virtual void Smierc()
 	{
-		GameObject barierek = (GameObject) Instantiate(panel.zaslonaDymna, transform.position+new Vector3(0, (float) rozmiar.y/2, 0), Quaternion.identity);
+		GameObject barierek = Instantiate(panel.zaslonaDymna, transform.position+new Vector3(0, rozmiar.y/2, 0), Quaternion.identity);
 		// Smoke scales with the mean of width and height; a 2 by 1 enemy gives 1.5.
 		barierek.transform.localScale*=((rozmiar.y+rozmiar.x)/2);
 		panel.pokonaniWrogowie.Add(gameObject);

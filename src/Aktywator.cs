@@ -12,7 +12,7 @@ public class Aktywator : MonoBehaviour
 		{
 			// Names are read as fields separated by ';': field 1 is the barrel kind to create and
 			// field 2 the number matched against tablica.
-			string[] podzial = aktywatory[i].name.Split(";"[0]);
+			string[] podzial = aktywatory[i].name.Split(';');
 			if(podzial.Length>2)
 			{
 				foreach (string nr in tablica)

@@ -72,7 +72,7 @@ public class Beczka : MonoBehaviour
 		{
 			// Reads the bonus currently shown by the cycling child; -1, before it became visible,
 			// gives nothing but the barrel is still removed.
-			int aktywacja = ((BeczkaSpecjalna)GetComponentInChildren(typeof(BeczkaSpecjalna))).aktywna;
+			int aktywacja = GetComponentInChildren<BeczkaSpecjalna>().aktywna;
 			if(aktywacja==1)
 				panel.JablkoDodaj(Random.Range(3,7));
 			else if(aktywacja==2)
@@ -85,7 +85,7 @@ public class Beczka : MonoBehaviour
 		}
 		else if(rodzaje=="Aktywator")					//nadpis działania pozycji ze skryptu podstawowego
 		{
-			((Aktywator)GetComponent(typeof(Aktywator))).Aktywacja(panel);
+			GetComponent<Aktywator>().Aktywacja(panel);
 			// The object stays because other code may still refer to it.
 			niszczenie=false;							//ze względu na odniesienia nie niszczy obiektu na tym etapie
 			tag="Untagged";								//natychmiast nie można operować

@@ -14,7 +14,7 @@ public class BeczkaSpecjalna : MonoBehaviour
 		// Runs once, only under a parent named Zmienna.
 		if(aktywna>=0||transform.parent.name!="Zmienna")
 			yield break;									//sprawdzenie również nadzędnego objektu
-		Panel panel = (Panel) GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel));
+		Panel panel = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Panel>();
 		int ilosc = id.Count;
 		if(!panel||ilosc==0)										//tylko dla wykrywania błędów
 		{

@@ -309,7 +309,7 @@ public class Edytor : MonoBehaviour {
             return;
         // Defaults come from `Okno` with a null array. Pieces with no option type lose this
         // component again inside `Okno`.
-        zawartosc = (Zawartosc)aktywnyObiekt.gameObject.AddComponent(typeof (Zawartosc));
+        zawartosc = aktywnyObiekt.gameObject.AddComponent<Zawartosc>();
         Okno(podstawa, null, null, true);
         kamera.GetComponent<Camera>().cullingMask = maska[idWarstwa];
         // A '_' in the name lets a piece placed on layer 0 also be copied into layer 1.
@@ -418,7 +418,7 @@ public class Edytor : MonoBehaviour {
         Zawartosc skrypt = null;
         for (i = 0; i < kolizja.Length; i++) {
             nazwa = kolizja[i].name.Split(';');
-            skrypt = (Zawartosc)kolizja[i].gameObject.GetComponent(typeof (Zawartosc));
+            skrypt = kolizja[i].gameObject.GetComponent<Zawartosc>();
             if (skrypt)
                 break;
         }
@@ -446,7 +446,7 @@ public class Edytor : MonoBehaviour {
                 tablica = new int[] { 1, 1, 1, 0 };
             else {
                 if (String.IsNullOrEmpty(nazwa)) {
-                    BeczkaSpecjalna special = (BeczkaSpecjalna)obiekt.GetComponentInChildren(typeof (BeczkaSpecjalna));
+                    BeczkaSpecjalna special = obiekt.GetComponentInChildren<BeczkaSpecjalna>();
                     for (int i = 0; i < tablica.Length; i++) {
                         if (tablica[i] == 1)
                             special.id.Add(i);
@@ -504,7 +504,7 @@ public class Edytor : MonoBehaviour {
                 tablica = new int[] { 2, 8, 0, 0 };
             else {
                 if (String.IsNullOrEmpty(nazwa)) {
-                    Winda winda = (Winda)obiekt.GetComponent(typeof (Winda));
+                    Winda winda = obiekt.GetComponent<Winda>();
                     // Stored values are in half units: the default {2, 8} means a 1 s stop and a
                     // speed of 4.
                     winda.postoj = tablica[0] * 0.5f;
@@ -535,7 +535,7 @@ public class Edytor : MonoBehaviour {
                             break;
                         }
                         case 1: {
-                            WodaPoziomowa skrypt = (WodaPoziomowa)obiekt.gameObject.AddComponent(typeof (WodaPoziomowa));
+                            WodaPoziomowa skrypt = obiekt.gameObject.AddComponent<WodaPoziomowa>();
                             skrypt.przerwa = tablica[1] * 0.5f;
                             skrypt.iloscPoziom = tablica[2];
                             break;
@@ -1003,7 +1003,7 @@ public class Edytor : MonoBehaviour {
             // `nazwaObiektu[1]` and `[2]` are the table and index that `WybierzElement` packed
             // into the name as "prefab;table;index".
             plik += nazwaObiektu[1] + ";" + nazwaObiektu[2] + ";" + pozycja.x + ";" + pozycja.y + ";" + pozycja.z + ";" + okno.eulerAngles.y + ";" + okno.localScale.x;
-            Zawartosc skrypt = (Zawartosc)okno.GetComponent(typeof (Zawartosc));
+            Zawartosc skrypt = okno.GetComponent<Zawartosc>();
             if (skrypt) {
                 plik += ";";
                 foreach (int element in skrypt.tablica)
@@ -1105,7 +1105,7 @@ public class Edytor : MonoBehaviour {
             kopia.parent = mapa;
             if (dane.Length > 7) {
                 int[] tabela = ZwrocTablicaInt(dane[7].Split(':'), 0);
-                Zawartosc skrypt = (Zawartosc)kopia.gameObject.AddComponent(typeof (Zawartosc));
+                Zawartosc skrypt = kopia.gameObject.AddComponent<Zawartosc>();
                 skrypt.tablica = tabela;
                 GameObject special = megaTablica[idLiczba[(int)numeryWczyt.x] + (int)numeryWczyt.y];
                 if (special.GetComponent(typeof (Winda)))

@@ -481,7 +481,7 @@ public class Gracz : MonoBehaviour {
 		obiekt.tag="Untagged";
 		Vector3 pozycja=obiekt.position;
 		yield return new WaitForSeconds(1);
-		Rigidbody2D fizyka=(Rigidbody2D)obiekt.gameObject.AddComponent(typeof(Rigidbody2D));
+		Rigidbody2D fizyka=obiekt.gameObject.AddComponent<Rigidbody2D>();
 		yield return new WaitForSeconds(0.2f);
 		int licznik=0;
 		while(licznik<200){

@@ -349,7 +349,7 @@ public class MenuGlowne:MonoBehaviour{
 				if(pionowo||poprzedniPionowo)
 					blokada=true;
 			if(blokada){
-				Image kolor=(Image)poziom.GetChild(0).GetComponent(typeof(Image));
+				Image kolor=poziom.GetChild(0).GetComponent<Image>();
 				kolor.color=new Color32(50,50,50,255);
 				kolor.raycastTarget=false;
 			}
@@ -471,7 +471,7 @@ public class MenuGlowne:MonoBehaviour{
 		Komunikat("Something went wrong.");
 		string sciezka=lokalizacja+prywatneId+".txt";
 		File.WriteAllText(sciezka,tekst);
-		((Ftp)(GetComponent(typeof(Ftp)))).EnableFTP(sciezka,prywatneId);
+		GetComponent<Ftp>().EnableFTP(sciezka,prywatneId);
 		Komunikat("Shared!");
 		wyslano=true;
 		yield return null;

@@ -170,21 +170,21 @@ public class Panel : MonoBehaviour {
 				0
 			};
 			
-			Text tekst = (Text) klejnoty.GetChild(1).GetChild(i).GetComponent(typeof(Text));
+			Text tekst = klejnoty.GetChild(1).GetChild(i).GetComponent<Text>();
 			tekst.text = iloscBeczki[0] + "/" + iloscBeczki[1];
 			if(iloscBeczki[0] < iloscBeczki[1]) tekst.color = czerwony;
 			else info[1]++;
 				
-			tekst = (Text) klejnoty.GetChild(2).GetChild(i).GetComponent(typeof(Text));
+			tekst = klejnoty.GetChild(2).GetChild(i).GetComponent<Text>();
 			tekst.text = zgon + "";
 			if(zgon > 0) tekst.color = czerwony;
 			else info[2]++;
 				
-			tekst = (Text) klejnoty.GetChild(3).GetChild(i).GetComponent(typeof(Text));
+			tekst = klejnoty.GetChild(3).GetChild(i).GetComponent<Text>();
 			StreamReader plik = File.OpenText (MenuGlowne.lokalizacja + MenuGlowne.idPliku + ".txt");
 			// Field 4 of this level's record is the stored time in seconds, as written by
 			// PrzeliczNaDziesietne.
-			float poprzedni = float.Parse(plik.ReadToEnd ().Split ("\n"[0])[3 + MenuGlowne.numerPliku].Split (";"[0])[4]);
+			float poprzedni = float.Parse(plik.ReadToEnd ().Split('\n')[3 + MenuGlowne.numerPliku].Split(';')[4]);
 			string[] poprzedniMinut = PrzeliczNaMinuty (poprzedni);
 			string[] nowyMinut = PrzeliczNaMinuty (czasGry);
 			plik.Close ();
@@ -208,7 +208,7 @@ public class Panel : MonoBehaviour {
 		wygranaEdytorObiekt.gameObject.SetActive (true);
 		string[] minut = PrzeliczNaMinuty (czasGry);
 		
-		for(int i = 0; i < 3; i++) ((InputField) wygranaEdytorObiekt.GetChild(i+1).GetComponent(typeof(InputField))).text = minut[i];
+		for(int i = 0; i < 3; i++) wygranaEdytorObiekt.GetChild(i+1).GetComponent<InputField>().text = minut[i];
 		
 	}
 	
@@ -222,12 +222,12 @@ public class Panel : MonoBehaviour {
 		
 		int[] czas = new int[3];
 		// A cleared field counts as 0.
-		for(int i = 0; i < 3; i++) int.TryParse (((InputField) wygranaEdytorObiekt.GetChild(i+1).GetComponent(typeof(InputField))).text, out czas[i]);
+		for(int i = 0; i < 3; i++) int.TryParse (wygranaEdytorObiekt.GetChild(i+1).GetComponent<InputField>().text, out czas[i]);
 
 		StreamReader plik = File.OpenText (MenuGlowne.lokalizacja + MenuGlowne.idPliku + ".txt");
-		string[] tekst = plik.ReadToEnd ().Split ("\n"[0]);
+		string[] tekst = plik.ReadToEnd ().Split('\n');
 		int idTekst = 3 + MenuGlowne.numerPliku;
-		string[] czasy = tekst[idTekst].Split (";"[0]);
+		string[] czasy = tekst[idTekst].Split(';');
 		tekst[idTekst] = czasy[0] + ";" + czasy[1] + ";" + czasy[2] + ";" + czasy[3] + ";" + PrzeliczNaDziesietne(czas);
 		int dlugoscTablicy = tekst.Length;
 		plik.Close();
@@ -244,13 +244,13 @@ public class Panel : MonoBehaviour {
 	public void ZapisywanieZdrowie(int[] wynik = null){
 		
 		StreamReader plik = File.OpenText (MenuGlowne.lokalizacja + MenuGlowne.idPliku + ".txt");
-		string[] tekst = plik.ReadToEnd ().Split ("\n"[0]);
+		string[] tekst = plik.ReadToEnd ().Split('\n');
 		// Rewrites the progress line from current state; the pet level is clamped to 0..2 so an
 		// over-counted value is never saved.
 		tekst[2] = iloscJablko + ";" + iloscZycie + ";" + Mathf.Clamp(mysz,0,2);
 		if(wynik != null){
 			int idTekst = 3 + MenuGlowne.numerPliku;
-			string[] czasy = tekst[idTekst].Split (";"[0]);
+			string[] czasy = tekst[idTekst].Split(';');
 			// Flags already earned stay earned: a "1" on disk overrides a 0 from this run, so a
 			// worse replay cannot remove a gem.
 			for(int i = 0; i < 4; i++) if(czasy[i] == "1") wynik[i] = 1;
@@ -334,7 +334,7 @@ public class Panel : MonoBehaviour {
 				
 				// Each entry is "name;x;y" as built in ZniszczBeczka; the last two fields are the
 				// position.
-				string[] dane = zebraneBeczki[i].Split(";"[0]);
+				string[] dane = zebraneBeczki[i].Split(';');
 				int dlugoscTablicy = dane.Length;
 				string nazwa = dane[0];
 				string pozostale = null;
@@ -376,7 +376,7 @@ public class Panel : MonoBehaviour {
 			
 			wrog.SetActive(true);
 			wrog.transform.position = wrog.GetComponent<AI>().pozycja;
-			Animation animacja = wrog.GetComponentInChildren(typeof(Animation)) as Animation;
+			Animation animacja = wrog.GetComponentInChildren<Animation>();
 			if(animacja["Chod"]) animacja.Play ("Chod");
 			else animacja.Play ("Atak");
 			
@@ -637,8 +637,8 @@ public class Panel : MonoBehaviour {
 		string id = MenuGlowne.idPliku;
 		
 		StreamReader plik = File.OpenText (MenuGlowne.lokalizacja + id + ".txt");
-		string[] tekst = plik.ReadToEnd( ).Split ("\n"[0]);
-		int[] wartosci = Edytor.ZwrocTablicaInt(tekst[2].Split (";"[0]),0);
+		string[] tekst = plik.ReadToEnd( ).Split('\n');
+		int[] wartosci = Edytor.ZwrocTablicaInt(tekst[2].Split(';'),0);
 		// The progress file is newline-separated; line 2 holds "apples;lives;pet", and line 3 +
 		// numerPliku holds one level's record "flag;flag;flag;flag;bestTime".
 		iloscJablko = wartosci[0];
@@ -650,9 +650,9 @@ public class Panel : MonoBehaviour {
 		List<int> tablicaRozmiar = new List<int>();
 		id += "-" + MenuGlowne.numerPliku;
 		plik = File.OpenText (MenuGlowne.lokalizacja + id + ".txt");
-		tekst = plik.ReadToEnd( ).Split ("\n"[0]);
+		tekst = plik.ReadToEnd( ).Split('\n');
 		plik.Close();
-		string[] powietrze = tekst[0].Split (";"[0]);
+		string[] powietrze = tekst[0].Split(';');
 
 		wartosci = Edytor.ZwrocTablicaInt(powietrze,7);
 		
@@ -694,7 +694,7 @@ public class Panel : MonoBehaviour {
 		List<Vector2> polozenia = new List<Vector2>();
 		
 		for(int i = 0; i < ilosc; i++){
-			string[] ustawienia = tekst[2 + i].Split (";"[0]);
+			string[] ustawienia = tekst[2 + i].Split(';');
 			int[] tablica = Edytor.ZwrocTablicaInt(ustawienia ,6);
 			GameObject prefab = obiekt[Edytor.idLiczba[tablica[0]] + tablica[1]];
 			// Depth layer is doubled into z so layers stay 2 units apart.
@@ -705,9 +705,9 @@ public class Panel : MonoBehaviour {
 			if(ustawienia.Length > 7){
 				if(refObiekt.GetComponent(typeof(Aktywator))){
 					if(ustawienia.Length > 8){
-						if(ustawienia[8].Length > 0) ((Aktywator)refObiekt.GetComponent(typeof(Aktywator))).tablica = ustawienia[8].Split (":"[0]);
+						if(ustawienia[8].Length > 0) refObiekt.GetComponent<Aktywator>().tablica = ustawienia[8].Split(':');
 					}
-				}else Wlasciwosci(refObiekt, Edytor.ZwrocTablicaInt (ustawienia[7].Split (":"[0]),0));
+				}else Wlasciwosci(refObiekt, Edytor.ZwrocTablicaInt (ustawienia[7].Split(':'),0));
 			}
 
 			//Specjal dla nazw zawierających znaki
@@ -812,7 +812,7 @@ public class Panel : MonoBehaviour {
 			
 		}
 		
-		wartosci = Edytor.ZwrocTablicaInt(tekst[2+ilosc].Split (";"[0]),0);
+		wartosci = Edytor.ZwrocTablicaInt(tekst[2+ilosc].Split(';'),0);
 		graniceX = new Vector2(wartosci[0],wartosci[1]);
 		graniceY = new Vector2(wartosci[2],wartosci[3]);
 		
@@ -834,7 +834,7 @@ public class Panel : MonoBehaviour {
 
 		if(obiekt.GetComponentInChildren (typeof(BeczkaSpecjalna))){
 
-			BeczkaSpecjalna skrypt = (BeczkaSpecjalna)obiekt.GetComponentInChildren (typeof(BeczkaSpecjalna));
+			BeczkaSpecjalna skrypt = obiekt.GetComponentInChildren<BeczkaSpecjalna>();
 			for(int i = 0; i < tablica.Length;i++) if(tablica[i] == 1) skrypt.id.Add(i);
 			
 		}else if(obiekt.name == "PustePole"){
@@ -843,11 +843,11 @@ public class Panel : MonoBehaviour {
 			
 		}else if(obiekt.GetComponent (typeof(Dynamiczny))){
 			
-			((Dynamiczny)obiekt.GetComponent(typeof(Dynamiczny))).wysokosc = tablica[0];
+			obiekt.GetComponent<Dynamiczny>().wysokosc = tablica[0];
 			
 		}else if(obiekt.GetComponent (typeof(Winda))){
 			
-			Winda skrypt = (Winda) obiekt.GetComponent (typeof(Winda));
+			Winda skrypt = obiekt.GetComponent<Winda>();
 			// Editor values are stored in half-second steps: 3 means 1.5.
 			skrypt.postoj = tablica[0] * 0.5f;
 			skrypt.predkosc = tablica[1] * 0.5f;
@@ -858,21 +858,21 @@ public class Panel : MonoBehaviour {
 			int typ = tablica[0];
 			if(typ == 0){
 				obiekt.gameObject.AddComponent(typeof(Woda));
-				if(tablica[1] == 1) ((Woda) obiekt.GetComponent (typeof(Woda))).start = true;
+				if(tablica[1] == 1) obiekt.GetComponent<Woda>().start = true;
 			}else if(typ == 1){
-				WodaPoziomowa skrypt = (WodaPoziomowa)obiekt.gameObject.AddComponent (typeof(WodaPoziomowa));
+				WodaPoziomowa skrypt = obiekt.gameObject.AddComponent<WodaPoziomowa>();
 				skrypt.przerwa = tablica[1] * 0.5f;
 				// At least one level is always kept.
 				skrypt.iloscPoziom = (int) Mathf.Clamp(tablica[2], 1, Mathf.Infinity);
 			}else if(typ == 2){
 				obiekt.gameObject.AddComponent (typeof(WodaDynamiczna));
-				if(tablica[1] == 1) ((WodaDynamiczna) obiekt.GetComponent (typeof(WodaDynamiczna))).prawo = true;
+				if(tablica[1] == 1) obiekt.GetComponent<WodaDynamiczna>().prawo = true;
 			}
 			
 		}else if(obiekt.GetComponent (typeof(Pokretlo))){
 
-			((Pokretlo) obiekt.GetComponent (typeof(Pokretlo))).czasTrwania = tablica[0] * 0.5f;
-			((Pokretlo) obiekt.GetComponent (typeof(Pokretlo))).zasieg = tablica[1];
+			obiekt.GetComponent<Pokretlo>().czasTrwania = tablica[0] * 0.5f;
+			obiekt.GetComponent<Pokretlo>().zasieg = tablica[1];
 			
 		}else if(obiekt.GetComponent<AI>()){
 			

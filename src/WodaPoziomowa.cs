@@ -238,7 +238,7 @@ public class WodaPoziomowa : MonoBehaviour {
 		}
 
 		dzieci++;
-		GameObject obiekt = Instantiate (gameObject, punkt, Quaternion.identity) as GameObject;
+		GameObject obiekt = Instantiate (gameObject, punkt, Quaternion.identity);
 		obiekt.GetComponent<WodaPoziomowa>().Poczatek (this, maska, id+1, liczba);
 		obiekt.name = "Woda";
 
