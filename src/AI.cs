@@ -95,9 +95,8 @@ public class AI : MonoBehaviour
 			return;
 		// Moves by a fixed amount per physics step, so speed depends on the fixed timestep rather
 		// than Time.deltaTime.
-		float obrot = transform.position.x + predkosc*mnoznik;
 		Vector3 nowaPozycja = transform.position;
-		nowaPozycja.x = obrot;
+		nowaPozycja.x += predkosc*mnoznik;
 		transform.position = nowaPozycja;
 		roznica = transform.position.x-punkt;
 		

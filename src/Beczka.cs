@@ -38,8 +38,7 @@ public class Beczka : MonoBehaviour
 		{
 			if(rodzaj==2)								//tylko od spodu działa
 			{
-				// Works out to keeping the horizontal speed and setting vertical speed to 6.
-				panel.skryptGracz.fizyka.velocity = panel.skryptGracz.fizyka.velocity-(panel.skryptGracz.fizyka.velocity-new Vector2(panel.skryptGracz.fizyka.velocity.x, 6));
+				panel.skryptGracz.fizyka.velocity = new Vector2(panel.skryptGracz.fizyka.velocity.x, 6);
 				niszczenie=false;
 			}
 			else
@@ -48,7 +47,7 @@ public class Beczka : MonoBehaviour
 		else if(rodzaje=="StrzalkaMetal")				//nadpis dzialania pozycji ze skryptu podstawowego
 		{
 			if(rodzaj==2)
-				panel.skryptGracz.fizyka.velocity = panel.skryptGracz.fizyka.velocity-(panel.skryptGracz.fizyka.velocity-new Vector2(panel.skryptGracz.fizyka.velocity.x, 6));
+				panel.skryptGracz.fizyka.velocity = new Vector2(panel.skryptGracz.fizyka.velocity.x, 6);
 			// A metal arrow is never removed, whatever the hit kind.
 			niszczenie=false;
 		}

@@ -35,9 +35,8 @@ public class Dynamiczny : MonoBehaviour
 		for(; i>0; )
 		{
 			transform.position = Vector2.MoveTowards(transform.position, cel, 0.05f);
-			float wybor = dziecko.eulerAngles.y+1;
 			Vector3 rotacja = dziecko.eulerAngles;
-			rotacja.y=wybor;
+			rotacja.y+=1;
 			dziecko.eulerAngles = rotacja;
 			yield return new WaitForFixedUpdate();
 			i--;
@@ -48,9 +47,8 @@ public class Dynamiczny : MonoBehaviour
 			if(i>0)
 				break;
 			transform.position = Vector2.MoveTowards(transform.position, pozycja, 0.05f);
-			float wybor = dziecko.eulerAngles.y+1;
 			Vector3 rotacja = dziecko.eulerAngles;
-			rotacja.y=wybor;
+			rotacja.y+=1;
 			dziecko.eulerAngles = rotacja;
 			yield return new WaitForFixedUpdate();
 		}

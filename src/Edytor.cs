@@ -379,9 +379,8 @@ public class Edytor : MonoBehaviour {
             }
             GameObject polozenie = Instantiate(aktywnyObiekt, pozycja, aktywnyObiekt.transform.rotation);
             polozenie.layer = 14 + x;
-            int z = 0;
             Renderer[] dzieci = polozenie.GetComponentsInChildren<Renderer>();
-            for (int i = dzieci.Length; z < i; z++)
+            for (int z = 0; z < dzieci.Length; z++)
                 dzieci[z].gameObject.layer = 14 + x;
             polozenie.name = aktywnyObiekt.name;
             polozenie.transform.parent = mapa;

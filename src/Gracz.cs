@@ -177,7 +177,7 @@ public class Gracz : MonoBehaviour {
 		float roznica=model.right.x;
 		obiekt.AddForce(Vector2.zero);
 		Anime("Przesuwanie");
-		// This halving must be undone by exactly one doubling at 182. CzolganiePoczatek and
+		// This halving must be undone by exactly one doubling after the loop. CzolganiePoczatek and
 		// CzolganieKoniec pair the same way, and the effects stack while both are active.
 		predkoscRuchu/=2;
 		// Pushing stops on a jump, on a second attack, or when the crate moves vertically at 1 or
@@ -193,7 +193,7 @@ public class Gracz : MonoBehaviour {
 		}
 		predkoscRuchu*=2;
 		anime.Stop();
-		if(przesuwanie)przesuwanie=false;
+		przesuwanie=false;
 	}
 	public virtual bool Czolganie(){
 		if(!atak && !czolganie && !wslizg && !skok && !przesuwanie){
@@ -205,7 +205,7 @@ public class Gracz : MonoBehaviour {
 			}
 		}
 		// This returns false while airborne, so callers end the crawl.
-		return skok?false:true;
+		return !skok;
 	}
 	public virtual void CzolganieKoniec(){
 		if(!sufit){
@@ -243,12 +243,10 @@ public class Gracz : MonoBehaviour {
 		bool blokowanie=false;
 		Anime("Wslizg");
 		if(wartosc>0){
-			int a=0;
-			model.eulerAngles = new Vector3(model.eulerAngles.x,a,model.eulerAngles.z);
+			model.eulerAngles = new Vector3(model.eulerAngles.x,0,model.eulerAngles.z);
 		}
 		else if(wartosc<0){
-			int a=180;
-			model.eulerAngles = new Vector3(model.eulerAngles.x,a,model.eulerAngles.z);
+			model.eulerAngles = new Vector3(model.eulerAngles.x,180,model.eulerAngles.z);
 		}
 		int i=0;
 		for(;i<25;i++){
@@ -323,15 +321,13 @@ public class Gracz : MonoBehaviour {
 			if(wartosc > 0){
 				fizyka.position=new Vector2(fizyka.position.x+predkoscRuchu,fizyka.position.y);
 				if(!przesuwanie){
-					int a = 0;
-					model.eulerAngles = new Vector3(model.eulerAngles.x,a,model.eulerAngles.z);
+					model.eulerAngles = new Vector3(model.eulerAngles.x,0,model.eulerAngles.z);
 				}
 			}
 			else if(wartosc < 0){
 				fizyka.position=new Vector2(fizyka.position.x-predkoscRuchu,fizyka.position.y);
 				if(!przesuwanie){
-					int a=180;
-					model.eulerAngles = new Vector3(model.eulerAngles.x,a,model.eulerAngles.z);
+					model.eulerAngles = new Vector3(model.eulerAngles.x,180,model.eulerAngles.z);
 				}
 			}
 			if(czolganie){
@@ -561,8 +557,6 @@ public class Gracz : MonoBehaviour {
 		}
 	}
 	public virtual void WyszukiwaniePrzepustu(){
-		Vector2 zakres=sufitKat[1];
-		zakres.y*=2;
 		Collider2D[] kolidery = Physics2D.OverlapAreaAll(transform.position+(Vector3)zapadniaKat[0],transform.position+(Vector3)zapadniaKat[1],maska);
 		int ilosc = kolidery.Length;
 		for(int i=0;i<ilosc;i++){

@@ -66,7 +66,7 @@ public class MenuGlowne:MonoBehaviour{
 			NoweOkno(transform.GetChild(0).Find("NazwaKonta").gameObject);
 		}
 		List<int> lista=new List<int>();
-		Transform rodzic=transform.GetChild(0).GetChild(1).transform.GetChild(1);
+		Transform rodzic=transform.GetChild(0).GetChild(1).GetChild(1);
 		GameObject dziecko=rodzic.Find("Wzor").gameObject;
 		int ilosc=0;
 		// Packs are numbered 0.txt, 1.txt, ... with no gaps; the count stops at the first missing

@@ -160,7 +160,6 @@ public class Panel : MonoBehaviour {
 		else{
 			wygranaObiekt.SetActive (true);
 			Transform klejnoty = wygranaObiekt.transform.Find ("Klejnoty");
-			int i = 0;
 			Color32 czerwony = new Color32(220,50,50,255);
 			Color32 czarny = new Color32(0,0,0,255);
 			int[] info = new int[4]{
@@ -170,17 +169,17 @@ public class Panel : MonoBehaviour {
 				0
 			};
 			
-			Text tekst = klejnoty.GetChild(1).GetChild(i).GetComponent<Text>();
+			Text tekst = klejnoty.GetChild(1).GetChild(0).GetComponent<Text>();
 			tekst.text = iloscBeczki[0] + "/" + iloscBeczki[1];
 			if(iloscBeczki[0] < iloscBeczki[1]) tekst.color = czerwony;
 			else info[1]++;
 				
-			tekst = klejnoty.GetChild(2).GetChild(i).GetComponent<Text>();
+			tekst = klejnoty.GetChild(2).GetChild(0).GetComponent<Text>();
 			tekst.text = zgon + "";
 			if(zgon > 0) tekst.color = czerwony;
 			else info[2]++;
 				
-			tekst = klejnoty.GetChild(3).GetChild(i).GetComponent<Text>();
+			tekst = klejnoty.GetChild(3).GetChild(0).GetComponent<Text>();
 			StreamReader plik = File.OpenText (MenuGlowne.lokalizacja + MenuGlowne.idPliku + ".txt");
 			// Field 4 of this level's record is the stored time in seconds, as written by
 			// PrzeliczNaDziesietne.
@@ -716,9 +715,8 @@ public class Panel : MonoBehaviour {
 			else if(refObiekt.name.Contains ("_")){
 				// Names with "_" are pulled 0.5 forward and get a collider-free copy 1 unit
 				// behind.
-				float kor = refObiekt.position.z - 0.5f;
 				Vector3 refPoz = refObiekt.position;
-				refPoz.z = kor;
+				refPoz.z -= 0.5f;
 				refObiekt.position = refPoz;
 				
 				// "+" blocks on layer 0 or below lose their own colliders; merged colliders are

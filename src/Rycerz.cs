@@ -47,11 +47,10 @@ public class Rycerz : MonoBehaviour
     /// <summary>Szuka w terenie gracza za pomocą <b>Raycast</b> i w zależności od niego ustawia zachowania.</summary>
    	public virtual void Poszukiwanie()
     {
-        int ww=default(int);if(!ai.prawo)
-        ww = 1;
+        int indeks = ai.prawo ? 0 : 1;
     	// Index 1 of zasiegRuch is used when prawo is false, index 0 otherwise; range is the
     	// distance left to that limit.
-    	var hit = Physics2D.Raycast((transform.position + (Vector3)wysokosc), transform.right, Mathf.Abs(ai.roznica - ai.zasiegRuch[ww]), ai.panel.maskaGracz);
+    	var hit = Physics2D.Raycast((transform.position + (Vector3)wysokosc), transform.right, Mathf.Abs(ai.roznica - ai.zasiegRuch[indeks]), ai.panel.maskaGracz);
      
      	if(hit && hit.transform.tag == "Player")
      	{
