@@ -162,11 +162,11 @@ public class AI : MonoBehaviour
 	
 	public virtual void Smierc()
 	{
-		GameObject barierek = Instantiate(panel.zaslonaDymna, transform.position+new Vector3(0, rozmiar.y/2, 0), Quaternion.identity);
+		GameObject dym = Instantiate(panel.zaslonaDymna, transform.position+new Vector3(0, rozmiar.y/2, 0), Quaternion.identity);
 		// Smoke scales with the mean of width and height; a 2 by 1 enemy gives 1.5.
-		barierek.transform.localScale*=((rozmiar.y+rozmiar.x)/2);
+		dym.transform.localScale*=((rozmiar.y+rozmiar.x)/2);
 		panel.pokonaniWrogowie.Add(gameObject);
-		Destroy(barierek, 3);
+		Destroy(dym, 3);
 		gameObject.SetActive(false);
 	}
 }

@@ -12,29 +12,29 @@ public class Beczka : MonoBehaviour
 		// A primed barrel ignores kinds above 1 but still reacts to 0 and 1.
 		if(blokada&&rodzaj>1)
 			return;
-		string rodzaje = name;							//atrybut name każdego GameObject określa rodzaj/typ pozycji
-		if(rodzaje=="Zwykla")							//bez naleciałości Instantiate: "Zwykla(Clone)"
+		string typ = name;							//atrybut name każdego GameObject określa rodzaj/typ pozycji
+		if(typ=="Zwykla")							//bez naleciałości Instantiate: "Zwykla(Clone)"
 		{
 			panel.JablkoDodaj(1);						//dodanie 1 jabłka
 		}
-		else if(rodzaje=="Bonusowa")					//analogicznie jako jablko
+		else if(typ=="Bonusowa")					//analogicznie jako jablko
 		{
 			panel.JablkoDodaj(Random.Range(3,7));
 		}
-		else if(rodzaje=="Zycie")
+		else if(typ=="Zycie")
 		{
 			panel.iloscZycie++;
 			panel.OdswiezInterfejs();
 		}
-		else if(rodzaje=="Mysz")
+		else if(typ=="Mysz")
 		{
 			panel.OdswiezMysz(1);
 		}
-		else if(rodzaje=="Checkpoint")	//wskaźnik startu kontynuacji
+		else if(typ=="Checkpoint")	//wskaźnik startu kontynuacji
 		{
 			panel.StartCoroutine("NowyPunktKontrolny", new Vector2(transform.position.x, transform.position.y));
 		}
-		else if(rodzaje=="Strzalka")					//nadpis działania pozycji ze skryptu podstawowego
+		else if(typ=="Strzalka")					//nadpis działania pozycji ze skryptu podstawowego
 		{
 			if(rodzaj==2)								//tylko od spodu działa
 			{
@@ -44,14 +44,14 @@ public class Beczka : MonoBehaviour
 			else
 				panel.JablkoDodaj(1);
 		}
-		else if(rodzaje=="StrzalkaMetal")				//nadpis dzialania pozycji ze skryptu podstawowego
+		else if(typ=="StrzalkaMetal")				//nadpis dzialania pozycji ze skryptu podstawowego
 		{
 			if(rodzaj==2)
 				panel.skryptGracz.fizyka.velocity = new Vector2(panel.skryptGracz.fizyka.velocity.x, 6);
 			// A metal arrow is never removed, whatever the hit kind.
 			niszczenie=false;
 		}
-		else if(rodzaje=="TNT")							//nadpis działania pozycji ze skryptu podstawowego
+		else if(typ=="TNT")							//nadpis działania pozycji ze skryptu podstawowego
 		{
 			if(rodzaj<2)								//wyłącznie ruch poziomy bądź z dołu uruchamiaja
 			{
@@ -67,7 +67,7 @@ public class Beczka : MonoBehaviour
 				blokada=true;							//jedyna dostępna dana pozycja do późniejszego uruchomienia
 			}
 		}
-		else if(rodzaje=="Zmienna")						//nadpis działania pozycji ze skryptu podstawowego
+		else if(typ=="Zmienna")						//nadpis działania pozycji ze skryptu podstawowego
 		{
 			// Reads the bonus currently shown by the cycling child; -1, before it became visible,
 			// gives nothing but the barrel is still removed.
@@ -82,14 +82,14 @@ public class Beczka : MonoBehaviour
 			else if(aktywacja==3)
 				panel.OdswiezMysz(1);
 		}
-		else if(rodzaje=="Aktywator")					//nadpis działania pozycji ze skryptu podstawowego
+		else if(typ=="Aktywator")					//nadpis działania pozycji ze skryptu podstawowego
 		{
 			GetComponent<Aktywator>().Aktywacja(panel);
 			// The object stays because other code may still refer to it.
 			niszczenie=false;							//ze względu na odniesienia nie niszczy obiektu na tym etapie
 			tag="Untagged";								//natychmiast nie można operować
 		}
-		else if(rodzaje=="Detonator")					//nadpis działania pozycji ze skryptu podstawowego
+		else if(typ=="Detonator")					//nadpis działania pozycji ze skryptu podstawowego
 		{
 			panel.Detonator(GetComponentInChildren<Renderer>());
 			tag="Untagged";								//natychmiast nie można operować

@@ -7,7 +7,7 @@ public class Dynamiczny : MonoBehaviour
 	public int wysokosc;
 	private Vector2 cel;
 	private Transform dziecko;
-	private int i=0;
+	private int licznik=0;
 	private Vector2 pozycja;
 
 	void Start ()
@@ -23,28 +23,28 @@ public class Dynamiczny : MonoBehaviour
 	/// </summary>
 	public virtual void Aktywacja(int czasTrwania)		//działanie z innego skryptu
 	{
-		if(i<=0)										//negacja równa, ze się stoi w miejscu
+		if(licznik<=0)										//negacja równa, ze się stoi w miejscu
 			StartCoroutine(Podnoszenie());
 		// 50 steps per second assumes a 0.02 s fixed timestep; 3 gives 150 steps.
-		i=czasTrwania*50;								//licznik czasu w krokach fizyki
+		licznik=czasTrwania*50;								//licznik czasu w krokach fizyki
 	}
 	
 	public virtual IEnumerator Podnoszenie()
 	{
 		yield return new WaitForFixedUpdate();				//oczekiwanie na następny krok fizyki
-		for(; i>0; )
+		for(; licznik>0; )
 		{
 			transform.position = Vector2.MoveTowards(transform.position, cel, 0.05f);
 			Vector3 rotacja = dziecko.eulerAngles;
 			rotacja.y+=1;
 			dziecko.eulerAngles = rotacja;
 			yield return new WaitForFixedUpdate();
-			i--;
+			licznik--;
 		}
 		// Going back down stops as soon as a new activation sets the counter above zero.
 		while(Vector2.Distance(pozycja, transform.position)>0.05f)
 		{
-			if(i>0)
+			if(licznik>0)
 				break;
 			transform.position = Vector2.MoveTowards(transform.position, pozycja, 0.05f);
 			Vector3 rotacja = dziecko.eulerAngles;

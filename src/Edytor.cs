@@ -362,7 +362,7 @@ public class Edytor : MonoBehaviour {
                 y = 1;
         else
             y = 2;
-        GameObject flaga = null;
+        GameObject ostatni = null;
         for (; x < y; ) {
             // The area is shrunk by 5% so neighbours that only touch do not count as overlapping.
             Collider2D kolizja = Physics2D.OverlapArea(pozycja + aktywnyKolizja.min * 0.95f, pozycja + aktywnyKolizja.max * 0.95f, maska[x]);
@@ -388,14 +388,14 @@ public class Edytor : MonoBehaviour {
                 polozenie.transform.position = new Vector3(polozenie.transform.position.x, polozenie.transform.position.y, 1);
             }
             x++;
-            flaga = polozenie;
+            ostatni = polozenie;
         }
         // Background pieces other than houses get a random size from 0.8 to 1.01 and a random
         // mirror. This does not happen in the Sredniowiecze world.
-        if (tlo && flaga.name.Contains("Domek") == false && MenuGlowne.sciezki[1].Contains("Sredniowiecze") == false) {
-            flaga.transform.localScale *= UnityEngine.Random.Range(0.8f, 1.01f);
+        if (tlo && ostatni.name.Contains("Domek") == false && MenuGlowne.sciezki[1].Contains("Sredniowiecze") == false) {
+            ostatni.transform.localScale *= UnityEngine.Random.Range(0.8f, 1.01f);
             if (UnityEngine.Random.value > 0.5f) {
-                flaga.transform.eulerAngles = new Vector3(flaga.transform.eulerAngles.x, 180, flaga.transform.eulerAngles.z);
+                ostatni.transform.eulerAngles = new Vector3(ostatni.transform.eulerAngles.x, 180, ostatni.transform.eulerAngles.z);
             }
         }
     }
@@ -674,10 +674,10 @@ public class Edytor : MonoBehaviour {
     /// decrements.
     /// </summary>
     public void ZmianaWartosci(Transform obiekt) {
-        int i1 = int.Parse(obiekt.parent.name);
-        int i2 = int.Parse(obiekt.name);
-        zawartosc.tablica[i1] += i2;
-        obiekt.parent.GetChild(0).GetComponent<Text>().text = zawartosc.tablica[i1] + "";
+        int indeks = int.Parse(obiekt.parent.name);
+        int krok = int.Parse(obiekt.name);
+        zawartosc.tablica[indeks] += krok;
+        obiekt.parent.GetChild(0).GetComponent<Text>().text = zawartosc.tablica[indeks] + "";
     }
     public void RozpoczecieTrasaWinda(bool wlacz) {
         winda = wlacz;
@@ -697,28 +697,28 @@ public class Edytor : MonoBehaviour {
         Cofnij();
     }
     public void OknoOdswiez(Transform obiekt) {
-        int i1 = int.Parse(obiekt.name);
-        int i2 = int.Parse(obiekt.parent.name);
-        zawartosc.tablica[i2] = i1;
+        int wartosc = int.Parse(obiekt.name);
+        int indeks = int.Parse(obiekt.parent.name);
+        zawartosc.tablica[indeks] = wartosc;
         string nazwa = zawartosc.name;
         string[] nazwaPlus = nazwa.Split(';');
         obiekt = ((GameObject)Resources.Load(MenuGlowne.sciezki[int.Parse(nazwaPlus[1])] + "/" + nazwaPlus[0], typeof (GameObject))).transform;
         Okno(obiekt, zawartosc.tablica, obiekt.name, false);
     }
     public void ZaznaczanePoleZawartosc(Transform obiekt) {
-        int i1 = int.Parse(obiekt.name);
-        zawartosc.tablica[i1] = (int)Mathf.Repeat(zawartosc.tablica[i1] + 1, 2);
-        float alpha = zawartosc.tablica[i1];
+        int indeks = int.Parse(obiekt.name);
+        zawartosc.tablica[indeks] = (int)Mathf.Repeat(zawartosc.tablica[indeks] + 1, 2);
+        float alpha = zawartosc.tablica[indeks];
         Color kolor = obiekt.GetComponent<Image>().color;
         kolor.a = alpha;
         obiekt.GetComponent<Image>().color = kolor;
     }
     public void ZmiennePoleZawartosc(Transform obiekt) {
-        int i1 = int.Parse(obiekt.name);
-        int i2 = int.Parse(obiekt.parent.name);
-        zawartosc.tablica[1] = i1;
+        int wartosc = int.Parse(obiekt.name);
+        int indeks = int.Parse(obiekt.parent.name);
+        zawartosc.tablica[1] = wartosc;
         obiekt.GetComponent<Text>().color = kolorUI;
-        obiekt.parent.GetChild((int)Mathf.Repeat(i1 + 1, 2)).GetComponent<Text>().color = kolorBialy;
+        obiekt.parent.GetChild((int)Mathf.Repeat(wartosc + 1, 2)).GetComponent<Text>().color = kolorBialy;
     }
     public void ZmianaKamery() {
         if (glowne) {
@@ -797,16 +797,16 @@ public class Edytor : MonoBehaviour {
         canvasUI.localPosition = new Vector2(-20, 0);
     }
     public void ZmiennePole(Transform obiekt) {
-        int i1 = int.Parse(obiekt.name.Split(';')[1]);
-        int i2 = int.Parse(obiekt.parent.name.Split(';')[1]);
-        ustawienia[i2] = i1;
+        int wartosc = int.Parse(obiekt.name.Split(';')[1]);
+        int indeks = int.Parse(obiekt.parent.name.Split(';')[1]);
+        ustawienia[indeks] = wartosc;
         obiekt.GetComponent<Text>().color = kolorUI;
-        obiekt.parent.GetChild((int)Mathf.Repeat(i1 + 1, 2)).GetComponent<Text>().color = kolorBialy;
+        obiekt.parent.GetChild((int)Mathf.Repeat(wartosc + 1, 2)).GetComponent<Text>().color = kolorBialy;
     }
     public void ZaznaczanePole(Transform obiekt) {
-        int i1 = int.Parse(obiekt.name.Split(';')[1]);
-        ustawienia[i1] = (int)Mathf.Repeat(ustawienia[i1] + 1, 2);
-        float alpha = ustawienia[i1];
+        int indeks = int.Parse(obiekt.name.Split(';')[1]);
+        ustawienia[indeks] = (int)Mathf.Repeat(ustawienia[indeks] + 1, 2);
+        float alpha = ustawienia[indeks];
         Color kolor = obiekt.GetComponent<Image>().color;
         kolor.a = alpha;
         obiekt.GetComponent<Image>().color = kolor;
@@ -991,18 +991,18 @@ public class Edytor : MonoBehaviour {
             plik += ";";
         // Drops the trailing separator before the count line.
         plik = plik.Substring(0, plik.Length - 1) + "\n" + ilosc + "\n";
-        // `najmniejszy` collects min and max of x, and `najwiekszy` collects min and max of y,
+        // `zakresX` collects min and max of x, and `zakresY` collects min and max of y,
         // each as a (min, max) pair that starts at (100000, -100000).
-        Vector2 najmniejszy = new Vector2(100000, -100000);
-        Vector2 najwiekszy = new Vector2(100000, -100000);
+        Vector2 zakresX = new Vector2(100000, -100000);
+        Vector2 zakresY = new Vector2(100000, -100000);
         for (int i = 0; i < ilosc; i++) {
-            Transform okno = mapa.GetChild(i);
-            string[] nazwaObiektu = okno.name.Split(';');
-            Vector3 pozycja = okno.position;
+            Transform pole = mapa.GetChild(i);
+            string[] nazwaObiektu = pole.name.Split(';');
+            Vector3 pozycja = pole.position;
             // `nazwaObiektu[1]` and `[2]` are the table and index that `WybierzElement` packed
             // into the name as "prefab;table;index".
-            plik += nazwaObiektu[1] + ";" + nazwaObiektu[2] + ";" + pozycja.x + ";" + pozycja.y + ";" + pozycja.z + ";" + okno.eulerAngles.y + ";" + okno.localScale.x;
-            Zawartosc skrypt = okno.GetComponent<Zawartosc>();
+            plik += nazwaObiektu[1] + ";" + nazwaObiektu[2] + ";" + pozycja.x + ";" + pozycja.y + ";" + pozycja.z + ";" + pole.eulerAngles.y + ";" + pole.localScale.x;
+            Zawartosc skrypt = pole.GetComponent<Zawartosc>();
             if (skrypt) {
                 plik += ";";
                 foreach (int element in skrypt.tablica)
@@ -1024,17 +1024,17 @@ public class Edytor : MonoBehaviour {
                 }
             }
             plik += "\n";
-            if (pozycja.x < najmniejszy.x)
-                najmniejszy.x = pozycja.x;
-            if (pozycja.x > najmniejszy.y)
-                najmniejszy.y = pozycja.x;
-            if (pozycja.y < najwiekszy.x)
-                najwiekszy.x = pozycja.y;
-            if (pozycja.y > najwiekszy.y)
-                najwiekszy.y = pozycja.y;
+            if (pozycja.x < zakresX.x)
+                zakresX.x = pozycja.x;
+            if (pozycja.x > zakresX.y)
+                zakresX.y = pozycja.x;
+            if (pozycja.y < zakresY.x)
+                zakresY.x = pozycja.y;
+            if (pozycja.y > zakresY.y)
+                zakresY.y = pozycja.y;
         }
         // Written as minX;maxX;minY-side+4;maxY+20, where the y margins are added only on save.
-        plik += najmniejszy.x + ";" + najmniejszy.y + ";" + (najwiekszy.x + 4) + ";" + (najwiekszy.y + 20);
+        plik += zakresX.x + ";" + zakresX.y + ";" + (zakresY.x + 4) + ";" + (zakresY.y + 20);
         // A new level file (one that does not exist yet) also appends a "0;0;0;0;10000" line to
         // the `idPliku` index file. Overwriting an existing level leaves the index untouched.
         if (File.Exists(MenuGlowne.lokalizacja + nazwa + ".txt"))
@@ -1106,10 +1106,10 @@ public class Edytor : MonoBehaviour {
                 int[] tabela = ZwrocTablicaInt(dane[7].Split(':'), 0);
                 Zawartosc skrypt = kopia.gameObject.AddComponent<Zawartosc>();
                 skrypt.tablica = tabela;
-                GameObject special = megaTablica[idLiczba[(int)numeryWczyt.x] + (int)numeryWczyt.y];
-                if (special.GetComponent(typeof (Winda)))
+                GameObject prefab = megaTablica[idLiczba[(int)numeryWczyt.x] + (int)numeryWczyt.y];
+                if (prefab.GetComponent(typeof (Winda)))
                     kopia.GetChild(1).position = new Vector2(tabela[2], tabela[3] - 0.5f);
-                else if (special.GetComponent(typeof (Aktywator))) {
+                else if (prefab.GetComponent(typeof (Aktywator))) {
                     // Links are only collected here, as a flat list of count followed by indexes;
                     // they are resolved after the loop.
                     if (dane.Length > 8 && dane[8].Length > 0) {
@@ -1127,11 +1127,11 @@ public class Edytor : MonoBehaviour {
         // `mapa` children. For example, {2,5,7,1,3} gives the first activator children 5 and 7 and
         // the second activator child 3.
         int ile = 0;
-        int jeszcze = 0;
+        int koniec = 0;
         for (int i = 0; i < lista.Count; i++) {
-            jeszcze += skrzynie[ile] + 1;
+            koniec += skrzynie[ile] + 1;
             ile += 1;
-            for (; ile < jeszcze; ile++)
+            for (; ile < koniec; ile++)
                 lista[i].lista.Add(mapa.GetChild(skrzynie[ile]));
         }
         wczyt = false;

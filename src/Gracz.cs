@@ -73,22 +73,22 @@ public class Gracz : MonoBehaviour {
 	}
 	
 	void Update () {
-		int powloka = Input.touchCount;
+		int iloscDotykow = Input.touchCount;
 		// While blocked, the model still follows the body, and touch tracking continues so touch
 		// starts and ends stay matched.
 		if(panel.blokada){
 			model.position = fizyka.position;
-			if(!strzalki && powloka>0){
-				SterowanieDotyk(powloka);
+			if(!strzalki && iloscDotykow>0){
+				SterowanieDotyk(iloscDotykow);
 			}
 			return;
 		}
-		if(powloka>0){
+		if(iloscDotykow>0){
 			if(strzalki){
-				SterowanieStrzalki(powloka);
+				SterowanieStrzalki(iloscDotykow);
 			}
 			else{
-				SterowanieDotyk(powloka);
+				SterowanieDotyk(iloscDotykow);
 			}
 		}
 		else{

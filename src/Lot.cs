@@ -10,7 +10,7 @@ public class Lot : MonoBehaviour {
 	Animation anime;
 	bool atak;   
 	float pozycja;
-	bool wynik;
+	bool poprzedniaBlokada;
 
 	public virtual void Start ()
 	{
@@ -32,7 +32,7 @@ public class Lot : MonoBehaviour {
 	public virtual void OnDisable ()
 	{ 
 		// Undoes the movement lock if the object is disabled mid-attack.
-		ai.blokadaRuch = wynik;
+		ai.blokadaRuch = poprzedniaBlokada;
 	}
 
 	public virtual IEnumerator Akcja ()
@@ -56,12 +56,12 @@ public class Lot : MonoBehaviour {
 
 	/// <summary>
 	/// Dives to the target height, pauses, then climbs back to pozycja, keeping AI movement blocked
-	/// throughout. The previous blokadaRuch is saved in wynik and restored at the end.
+	/// throughout. The previous blokadaRuch is saved in poprzedniaBlokada and restored at the end.
 	/// </summary>
 	public virtual IEnumerator Atak(float cel)
 	{
 			atak = true;
-			wynik = ai.blokadaRuch;
+			poprzedniaBlokada = ai.blokadaRuch;
 			ai.blokadaRuch = true;
 			yield return new WaitForSeconds(0.4F);
 			anime.Play("Atak"); // Playing attack animation.
@@ -72,14 +72,14 @@ public class Lot : MonoBehaviour {
 			}
 			// The climb runs at three quarters of the dive speed, e.g. 0.2 down per step gives
 			// 0.15 up.
-			float bufor = predkosc * 0.75F;
+			float powrot = predkosc * 0.75F;
 			yield return new WaitForSeconds(0.75F);
 			anime.Play("Chod"); // Playing normal walk animation.
 			while (transform.position.y < pozycja) { // Climbing back to the starting height.
-				transform.position = new Vector3 (transform.position.x, transform.position.y + bufor, transform.position.z);
+				transform.position = new Vector3 (transform.position.x, transform.position.y + powrot, transform.position.z);
 				yield return new WaitForFixedUpdate ();
 			}
-		ai.blokadaRuch = wynik;
+		ai.blokadaRuch = poprzedniaBlokada;
 		atak = false;
 	}
 }

@@ -200,15 +200,15 @@ public class MenuGlowne:MonoBehaviour{
 	}
 
 	public void ZmianaStrona(Transform obiekt){
-		int id2=0;
+		int krok=0;
 		if(obiekt)
-			id2=int.Parse(obiekt.name);
+			krok=int.Parse(obiekt.name);
 		// Stops paging before page 0 and at page stronyIlosc, so stronaId always stays a valid row
 		// of strony.
-		if(stronaId==0&&id2==-1||stronaId+id2==stronyIlosc)
+		if(stronaId==0&&krok==-1||stronaId+krok==stronyIlosc)
 			return;
 		bool blokada=false;
-		// First pass hides the current page, second pass shows the new one; with id2 = 0 it just
+		// First pass hides the current page, second pass shows the new one; with krok = 0 it just
 		// re-shows the current page.
 		for(int j=0;j<2;j++){
 			for(int i=0;i<15;i++){
@@ -218,7 +218,7 @@ public class MenuGlowne:MonoBehaviour{
 			}
 			if(j==0){
 				blokada=!blokada;
-				stronaId+=id2;
+				stronaId+=krok;
 			}
 		}
 		stronaTekst.text=stronaId+"";
@@ -389,18 +389,18 @@ public class MenuGlowne:MonoBehaviour{
 		// Moves the opened pack to slot 0 and shifts the packs that were ahead of it down one
 		// slot. For example, if the pack is at 3, slots 0 to 2 move to 1 to 3.
 		for(i=0;i<mapyIlosc;i++){
-			int a=int.Parse(sortowanie[1,i].name);
-			int b;
+			int numer=int.Parse(sortowanie[1,i].name);
+			int miejsce;
 			if(i!=id){
 				if(id>i)
-					b=i+1;
+					miejsce=i+1;
 				else
-					b=i;
+					miejsce=i;
 			}
 			else
-				b=0;
-			PlayerPrefs.SetInt("Lista"+a,b);
-			dzieci[b]=tablica[a];
+				miejsce=0;
+			PlayerPrefs.SetInt("Lista"+numer,miejsce);
+			dzieci[miejsce]=tablica[numer];
 		}
 		for(i=0;i<mapyIlosc;i++)
 			sortowanie[1,i]=dzieci[i];
@@ -534,10 +534,10 @@ public class MenuGlowne:MonoBehaviour{
 
 	public void LadowanieScenyKonwerter(Text tekst){
 		numerPliku=int.Parse(tekst.text)-1;
-		int a=2;
+		int scena=2;
 		if(edytor)
-			a--;
-		LadowanieSceny(a);
+			scena--;
+		LadowanieSceny(scena);
 	}
 
 	public void Wyjscie(){

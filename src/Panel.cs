@@ -361,13 +361,13 @@ public class Panel : MonoBehaviour {
 		}
 		for(int i = 0; i < wodaLista.Count; i++){
 			
-			Transform ref_transform = wodaLista[i].transform;
-			GameObject instancja = Instantiate(ref_transform.gameObject, ref_transform.position, ref_transform.rotation);
-			instancja.transform.localScale = ref_transform.localScale;
-			instancja.name = ref_transform.name;
+			Transform szablon = wodaLista[i].transform;
+			GameObject instancja = Instantiate(szablon.gameObject, szablon.position, szablon.rotation);
+			instancja.transform.localScale = szablon.localScale;
+			instancja.name = szablon.name;
 			wodaLista.RemoveAt(i);
 			wodaLista.Insert(i, instancja);
-			ref_transform.gameObject.SetActive(true);
+			szablon.gameObject.SetActive(true);
 			
 		}
 		
@@ -689,13 +689,13 @@ public class Panel : MonoBehaviour {
 				
 		//Tworzenie bloków
 		int ilosc = int.Parse (tekst[1]);		
-		GameObject[] obiekt = Edytor.MegaTablica();		
+		GameObject[] prefaby = Edytor.MegaTablica();		
 		List<Vector2> polozenia = new List<Vector2>();
 		
 		for(int i = 0; i < ilosc; i++){
 			string[] ustawienia = tekst[2 + i].Split(';');
 			int[] tablica = Edytor.ZwrocTablicaInt(ustawienia ,6);
-			GameObject prefab = obiekt[Edytor.idLiczba[tablica[0]] + tablica[1]];
+			GameObject prefab = prefaby[Edytor.idLiczba[tablica[0]] + tablica[1]];
 			// Depth layer is doubled into z so layers stay 2 units apart.
 			Vector3 poz = new Vector3(tablica[2],tablica[3],tablica[4]*2);
 			Transform refObiekt = (Instantiate ( prefab, poz, Quaternion.Euler(0, tablica[5], 0))).transform;

@@ -13,7 +13,7 @@ public class Rycerz : MonoBehaviour
     ///<summary>Odwołuje się do komponentu Animation.</summary>
 	private Animation anime;
     ///<summary> Zawiera dane o stanie przeciwnika: czy zaatakował czy też nie. </summary>
-	private bool mucka;
+	private bool szarzuje;
     ///<summary> Zapisuje połowe wysokości rozmiaru przeciwnika. </summary>
 	private Vector2 wysokosc;
     /// <summary>Wykonuje się tylko raz na początku zanim uruchomi się <b>Update</b>.</summary>
@@ -56,18 +56,18 @@ public class Rycerz : MonoBehaviour
      	{
      		// The flag keeps the multiplier from being applied again on every 0.1 s scan while the
      		// player stays in sight.
-     		if(!mucka)
+     		if(!szarzuje)
      		{
-     			Mucka(true, szarza, "Sprint");
+     			UstawSzarze(true, szarza, "Sprint");
      		}
      	}
      	else 
      	{
-     		if(mucka)
+     		if(szarzuje)
      		{
      			// Multiplying by 1/szarza undoes the charge, e.g. 3 * 2 then * 0.5 gives 3 again;
      			// szarza must not be zero.
-     			Mucka(false, 1/szarza, "Chod");
+     			UstawSzarze(false, 1/szarza, "Chod");
      		}
      	}
     }
@@ -75,9 +75,9 @@ public class Rycerz : MonoBehaviour
     ///<param name="wynik">Zmienna do zapisania informacji o wykonaniu ataku.</param>
     ///<param name="wartosc">Zmienna do ustawienia nowej prędkosci przeciwnika.</param>
     ///<param name="animacja">Nazwa animacji do wykonania przez przeciwnika.</param>
-   	public virtual void Mucka(bool wynik, float wartosc, string animacja)
+   	public virtual void UstawSzarze(bool wynik, float wartosc, string animacja)
    	{
-   		mucka = wynik;
+   		szarzuje = wynik;
    		ai.predkosc *= wartosc;
    		anime.Play(animacja);
    	}

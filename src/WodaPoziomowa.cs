@@ -188,7 +188,7 @@ public class WodaPoziomowa : MonoBehaviour {
 	public bool Oblicz (Vector2 punkt){
 
 		punkt.y += 1;
-		bool wynik = true;
+		bool zajete = true;
 
 		int[] lista = new int[2];
 
@@ -208,9 +208,9 @@ public class WodaPoziomowa : MonoBehaviour {
 
 			// The first empty cell after an occupied one starts a gap, and each gap spawns one
 			// piece only if the ground there holds.
-			if (wynik && !colliderObject){
+			if (zajete && !colliderObject){
 					
-				wynik = false;
+				zajete = false;
 				if (SprawdzanieTerenu (punkt + new Vector2(i,0))){
 				
 					StartCoroutine (Replikacja (punkt + new Vector2 (i,0), liczba));
@@ -218,9 +218,9 @@ public class WodaPoziomowa : MonoBehaviour {
 
 				}
 
-			} else if (!wynik && colliderObject){
+			} else if (!zajete && colliderObject){
 
-				wynik = true;
+				zajete = true;
 			}
 		}
 
