@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Testy
 {
-	/// <summary>The editor, scene 1 (E1-E10), driven by the host's commands.</summary>
+	/// <summary>The editor, scene 1, driven by the host's commands.</summary>
 	public class EdytorTest
 	{
 		const string Konto = "Gracz\n12345678901234567890\n0;4;0";

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Testy
 {
-	/// <summary>M9: sharing the editor's campaign, against a real FTP server (pyftpdlib) on this machine.</summary>
+	/// <summary>Sharing the editor's campaign, against a real FTP server (pyftpdlib) on this machine.</summary>
 	public class FtpTest
 	{
 		const string Menu = "Menu";

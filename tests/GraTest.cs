@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Testy
 {
-	/// <summary>The game, scenes 2 and 3 (G1-G4, G7-G10), on levels written by the test and started from the menu.</summary>
+	/// <summary>The game, scenes 2 and 3, on levels written by the test and started from the menu.</summary>
 	public class GraTest
 	{
 		const string Wygrana = "Kamera/UI/Wygrana/Klejnoty/";

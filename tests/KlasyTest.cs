@@ -6,7 +6,7 @@ using static Testy.GraTest;
 
 namespace Testy
 {
-	/// <summary>The scripts on the game's pieces (G5, G6), in levels the test writes, started from the menu.</summary>
+	/// <summary>The scripts on the game's pieces, in levels the test writes, started from the menu.</summary>
 	public class KlasyTest
 	{
 		static T[] Wszystkie<T>() where T : Object => (T[])Object.FindObjectsOfType(typeof(T));

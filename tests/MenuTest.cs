@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Testy
 {
-	/// <summary>The menu, scene 0 (M1-M8, M10), driven by the host's commands.</summary>
+	/// <summary>The menu, scene 0, driven by the host's commands.</summary>
 	public class MenuTest
 	{
 		const string Konto = "Gracz\n12345678901234567890\n0;4;0";

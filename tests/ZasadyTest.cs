@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Testy
 {
-	/// <summary>Rules of src/ that jobs rest on and that need no scene.</summary>
+	/// <summary>Rules of src/ that the menu, editor and game rest on and that need no scene.</summary>
 	public class ZasadyTest
 	{
 		[Fact]
