@@ -566,9 +566,9 @@ public class Gracz : MonoBehaviour {
 		}
 	}
 	public virtual void Cien(){
-		RaycastHit2D pudelko = Physics2D.Raycast(model.position,Vector2.down,1000,maska);
-		if(pudelko){
-			cien.position = pudelko.point+new Vector2(0.0f,0.05f);
+		RaycastHit2D trafienie = Physics2D.Raycast(model.position,Vector2.down,1000,maska);
+		if(trafienie){
+			cien.position = trafienie.point+new Vector2(0.0f,0.05f);
 		}
 		else{
 			// With no ground below, the shadow is moved far off to the side.
