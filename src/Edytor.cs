@@ -715,7 +715,6 @@ public class Edytor : MonoBehaviour {
     }
     public void ZmiennePoleZawartosc(Transform obiekt) {
         int wartosc = int.Parse(obiekt.name);
-        int indeks = int.Parse(obiekt.parent.name);
         zawartosc.tablica[1] = wartosc;
         obiekt.GetComponent<Text>().color = kolorUI;
         obiekt.parent.GetChild((int)Mathf.Repeat(wartosc + 1, 2)).GetComponent<Text>().color = kolorBialy;
