@@ -35,7 +35,7 @@ namespace Przyklad
 			Physics2D.gravity = new Vector2(0, -30);
 			// The pass-through platforms (layer 11) let the player (layer 9) through.
 			Physics2D.IgnoreLayerCollision(9, 11);
-			PlayerPrefs.sciezka = Path.Combine(Path.GetFullPath(folder), "PlayerPrefs.txt");
+			PlayerPrefs.sciezka = Path.Combine(Directory.GetCurrentDirectory(), "PlayerPrefs.txt");
 			Debug.wyjscie = Wyjscie;
 			if (!zarejestrowano)
 			{
